@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MemoryManager : MonoBehaviour
+{
+	public void ReceivedMemoryWarning(string message)
+	{
+	}
+}

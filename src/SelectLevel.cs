@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SelectLevel : MonoBehaviour 
+{
+	public void OnClick () {
+		Debug.Log("OnClick " + name);
+	}
+}
