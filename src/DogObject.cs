@@ -415,9 +415,8 @@ public class DogObject : MonoBehaviour {
             coatColor = UnityEngine.Random.Range(0, coats.Length);
 
             for (int tac = 0; tac < EduCTRL.instance.SpawnedAnimals.Length; tac++) {
-                Transform tbObj = EduCTRL.instance.SpawnedAnimals[tac];
-                // This compares a Transform with a GameObject, so the check is never true and this
-                // dog's own coat can count as a clash.
+                GameObject tbObj = EduCTRL.instance.SpawnedAnimals[tac];
+                // This dog's own entry is skipped, so only other dogs' coats count as a clash.
                 if (tbObj != this.gameObject) {
                     testDogObject = tbObj.GetComponent<DogObject>();
                     if (testDogObject.coatColor == coatColor) {

@@ -276,7 +276,7 @@ public class GUIManager : MonoBehaviour
 				// Reaching EndGame from any other screen just refreshes the labels.
 				if(guiState == GUIState.InGame)
 				{
-					EduCTRL.instance.doPauseGame(true);
+					EduCTRL.instance.doPauseGame(true,false);
 					
 					for(i=0;i<inGamePlayAnimation.Length;i++){
 						animMain = ActiveAnimation.Play(inGamePlayAnimation[i],inGamePlayAnimationName,AnimationOrTween.Direction.Forward,AnimationOrTween.EnableCondition.EnableThenPlay,AnimationOrTween.DisableCondition.DisableAfterForward);

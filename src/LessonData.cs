@@ -789,7 +789,7 @@ public class LessonData : MonoBehaviour {
         // A first entry with ':' is either "text:word", "#rrggbb:image" or "count:image". Without
         // ':', the entries are separate image names drawn side by side.
         if (items.Length > 1) {
-            if (items[0] == "text") {
+            if (items[0] == "text" || items[0] == "speak") {
                 layer1.gameObject.SetActive(true);
 				
                 string tileStr = (StaticVersion.levelOffset==0)?"Square-":"KELA_FONT_";

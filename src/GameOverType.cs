@@ -1,0 +1,4 @@
+/// <summary>
+/// What ended a run.
+/// </summary>
+public enum GameOverType { JumpObstacle, Pit, Quit }

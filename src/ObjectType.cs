@@ -1,0 +1,4 @@
+/// <summary>
+/// The kind of a CollidableObject.
+/// </summary>
+public enum ObjectType { Coin }

@@ -1,0 +1,4 @@
+/// <summary>
+/// Sound effects AudioManager.playSoundEffect plays.
+/// </summary>
+public enum SoundEffects { GUITapSoundEffect }
