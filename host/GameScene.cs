@@ -48,6 +48,8 @@ public static partial class Scenes
 		
 		Map(gui.transform);
 		Newsletter(gui.transform);
+		ParentZone(gui.transform);
+		SmallParts(gui.transform);
 		
 		GameObject levels = Make("levels");
 		for(int i = 1; i <= 9; i++)
@@ -220,7 +222,7 @@ public static partial class Scenes
 		Art(mission);
 		mission.AddComponent<SpecialCollider_CTRL>().MissionID = "JUMPFIRETRUCK";
 		GameObject sign = Make("Sign", truck.transform);
-		Box(sign, Vector3.zero, new Vector3(6, 2, 1), true);
+		Box(sign, new Vector3(0, 1, 0), new Vector3(6, 6, 1), true);
 		sign.AddComponent<Rigidbody>();
 		Animation_Trigger signTrigger = sign.AddComponent<Animation_Trigger>();
 		signTrigger.TriggerAnim = Anim(sign, "Wave");

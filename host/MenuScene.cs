@@ -58,6 +58,9 @@ public static partial class Scenes
 		g.tutorialLabel = Label("Tutorial Label", g.tutorialPanel.transform);
 		g.ratePanel = Make("Rate", gui, false);
 		Anim(g.ratePanel, "Center Pause Transition");
+		MessageButton("RateNow", g.ratePanel.transform, g.gameObject, "RateAppClick");
+		MessageButton("RateLater", g.ratePanel.transform, g.gameObject, "DelayRateClick");
+		MessageButton("RateNever", g.ratePanel.transform, g.gameObject, "DismissRateClick");
 		return g;
 	}
 	

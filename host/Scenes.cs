@@ -77,7 +77,7 @@ public static partial class Scenes
 	{
 		Animation anim = go.AddComponent<Animation>();
 		foreach(string clip in clips)
-			anim.AddClip(new AnimationClip(), clip);
+			anim.AddClip(new AnimationClip{name = clip}, clip);
 		return anim;
 	}
 	

@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The build's version: which lessons it holds ("math", "reading" or "combined") and the scenes of
-/// its map sections. levels holds the math scenes from 0 and the reading scenes from 3, so
-/// levels[levelOffset + section] is the scene of a section.
+/// its map sections. levels[levelOffset + section] is the scene of a section: the combined build
+/// holds the math scenes from 0 and the reading scenes from 3; a build of one kind holds only its
+/// own scenes, in both halves. It lives for the whole app, across scene loads.
 /// </summary>
 public class StaticVersion : MonoBehaviour
 {
@@ -18,19 +19,30 @@ public class StaticVersion : MonoBehaviour
 	
 	void Awake()
 	{
+		if(instance != null)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		instance = this;
-		levels = new string[]{"Edu-Scene-full", "MapArea02", "MapArea03", "Reading01", "Reading02", "Reading03"};
+		DontDestroyOnLoad(gameObject);
+		
+		string[] math = new string[]{"Edu-Scene-full", "MapArea02", "MapArea03"};
+		string[] reading = new string[]{"Reading01", "Reading02", "Reading03"};
 		
 		// A combined build waits with -1 until the player picks math or reading.
 		switch(gameVersion)
 		{
 			case "reading":
+				levels = new string[]{reading[0], reading[1], reading[2], reading[0], reading[1], reading[2]};
 				levelOffset = 3;
 				break;
 			case "combined":
+				levels = new string[]{math[0], math[1], math[2], reading[0], reading[1], reading[2]};
 				levelOffset = -1;
 				break;
 			default:
+				levels = math;
 				levelOffset = 0;
 				break;
 		}

@@ -17,6 +17,8 @@ public static class TestHost
 			dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 		}
 		Engine.Output = line => { };
+		// A new process would start without the voice prompts already heard.
+		GUIClickEventReceiver.promptFlags.Clear();
 		Host.Start(dataPath, gameVersion, null, 1);
 		return dataPath;
 	}
