@@ -128,6 +128,8 @@ public static partial class Scenes
 		for(int i = 0; i < 5; i++)
 			dogs.Add(AnswerAnimal(Make("Dog" + i, root.transform)).transform);
 		test.dogs = dogs.ToArray();
+		LessonRunner(root.transform);
+		Make("Camera").AddComponent<Camera>();
 		Make("AudioManager").AddComponent<AudioManager>();
 	}
 	
@@ -140,6 +142,7 @@ public static partial class Scenes
 		ELADataTest test = root.AddComponent<ELADataTest>();
 		test.lessonID = string.Join(",", lessons);
 		LessonRunner(root.transform);
+		Make("Camera").AddComponent<Camera>();
 		Make("AudioManager").AddComponent<AudioManager>();
 	}
 	
