@@ -23,7 +23,7 @@ public static partial class Scenes
 		g.inGameCoins = Label("Coins", g.inGameTopPanel.transform, "0");
 		g.inGameAnimals = Label("Animals", g.inGameTopPanel.transform, "0");
 		g.inGameRightPanel = Make("In Game Right", gui, false);
-		g.inGamePlayAnimation = new Animation[]{Anim(g.inGameTopPanel, "Top In Game Transition")};
+		g.inGamePlayAnimation = new Animation[]{Anim(g.inGameLeftPanel, "Top In Game Transition"), Anim(g.inGameTopPanel, "Top In Game Transition"), Anim(g.inGameRightPanel, "Top In Game Transition")};
 		g.inGamePlayAnimationName = "Top In Game Transition";
 		
 		g.pausePanel = Make("Pause Menu", gui, false);
