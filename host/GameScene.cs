@@ -21,6 +21,7 @@ public static partial class Scenes
 		
 		Make("AnimalZone");
 		Make("AudioManager").AddComponent<AudioManager>();
+		Make("MemoryManager").AddComponent<MemoryManager>();
 		
 		GameObject gui = Make("GUI");
 		GameObject transition = Make("TransitionPanel", gui.transform);
@@ -120,17 +121,17 @@ public static partial class Scenes
 		lessonData.FXprefabs = new GameObject[]{Effect("Right FX"), Effect("Wrong FX")};
 		
 		// The magnet board's parts that LessonData reaches at start.
-		GameObject board = Make("Magnet Board", lessonData.transform, false);
-		lessonData.mag_baseSprite = Make("mag_baseSprite", board.transform);
+		GameObject board = Make("Magnet Board", lessonData.transform);
+		lessonData.mag_baseSprite = Make("mag_baseSprite", board.transform, false);
 		lessonData.mag_baseSprite.AddComponent<UIPanel>();
-		lessonData.mag_topBack = Make("mag_topBack", board.transform);
+		lessonData.mag_topBack = Make("mag_topBack", board.transform, false);
 		lessonData.mag_topBack.AddComponent<UIPanel>();
-		lessonData.mag_bottomSprite = Make("mag_bottomSprite", board.transform).transform;
+		lessonData.mag_bottomSprite = Make("mag_bottomSprite", board.transform, false).transform;
 		lessonData.mag_bottomSprite.gameObject.AddComponent<UIPanel>();
 		Make("Lever", lessonData.mag_bottomSprite);
 		lessonData.mag_textArea = Label("mag_textArea", board.transform);
 		lessonData.mag_prompt = Label("mag_prompt", board.transform);
-		lessonData.mag_EndGame = Make("mag_EndGame", board.transform);
+		lessonData.mag_EndGame = Make("mag_EndGame", board.transform, false);
 		return edu;
 	}
 	

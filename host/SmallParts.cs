@@ -92,7 +92,7 @@ public static partial class Scenes
 	static Animation Clip(GameObject go, string clip)
 	{
 		Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-		if(anim[clip] == null) anim.AddClip(new AnimationClip(), clip);
+		if(anim[clip] == null) anim.AddClip(new AnimationClip{name = clip}, clip);
 		return anim;
 	}
 	

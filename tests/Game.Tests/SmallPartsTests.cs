@@ -24,7 +24,8 @@ public class SmallPartsTests
 	public void PassingTheParentGateFadesItOutAndTheParentPanelIn()
 	{
 		TestHost.Start();
-		TestHost.Run("tick 10", "click Parents");
+		// The gate's clip plays to its end while the question is read.
+		TestHost.Run("tick 10", "click Parents", "wait 1");
 		string[] question = Engine.Find("Code").GetComponent<UILabel>().text.Split(' ');
 		int answer = Array.IndexOf(Numbers, question[0]) * Array.IndexOf(Numbers, question[2]);
 		foreach(char digit in answer.ToString())

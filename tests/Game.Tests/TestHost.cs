@@ -17,8 +17,11 @@ public static class TestHost
 			dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 		}
 		Engine.Output = line => { };
-		// A new process would start without the voice prompts already heard.
+		// A new process would start without the voice prompts already heard and with nothing
+		// left loading from an earlier test's scene.
 		GUIClickEventReceiver.promptFlags.Clear();
+		LessonData.pendingAssets = 0;
+		AudioManager.pendingAudio = 0;
 		Host.Start(dataPath, gameVersion, null, 1);
 		return dataPath;
 	}

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// Jobs 7 and 8: every lesson the Player and PlayerR tables offer gives its question set at levels
+/// 1-5, as LessonData asks for it; then the rules the questions rest on.
+/// </summary>
+public class LessonTests
+{
+	static void AssertEveryLessonGivesQuestions(System.Func<string, int, List<Question>> getLesson)
+	{
+		foreach(Dictionary<string, string> row in EduCTRL.Player.Values)
+		{
+			int count = (row["GAME"] == "runner") ? 5 : 3;
+			for(int level = 1; level <= 5; level++)
+			{
+				List<Question> lesson = getLesson(row["ID"], level);
+				Assert.True(lesson.Count >= count, row["ID"] + " level " + level + " gave " + lesson.Count);
+				foreach(Question q in lesson)
+				{
+					foreach(string part in new[]{"prompt", "question", "answer", "distractor1"})
+						Assert.True(q.data[part].Count > 0, row["ID"] + " level " + level + " has no " + part);
+				}
+			}
+		}
+	}
+	
+	[Fact]
+	public void EveryMathLessonGivesItsQuestions()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10");
+		AssertEveryLessonGivesQuestions(MathGameContent.getLesson);
+	}
+	
+	[Fact]
+	public void EveryReadingLessonGivesItsQuestions()
+	{
+		TestHost.Start("reading");
+		TestHost.Run("tick 10");
+		Assert.Equal("Reading01", UnityEngine.Application.loadedLevelName);
+		AssertEveryLessonGivesQuestions(ELAGameContent.getLesson);
+	}
+	
+	[Fact]
+	public void NumbersAreSpelledOut()
+	{
+		Assert.Equal("seven", MathGameContent.longNum(7));
+		Assert.Equal("seventeen", MathGameContent.longNum(17));
+		Assert.Equal("forty-two", MathGameContent.longNum(42));
+		Assert.Equal("thirty", MathGameContent.longNum(30));
+	}
+	
+	[Fact]
+	public void MagnetBoardAnswersMatchAsAMultiset()
+	{
+		List<string> answer = new List<string>{"3", "plus", "3"};
+		Assert.True(MathGameContent.checkMagnetResults(answer, new List<string>{"plus", "Square-3", "3"}));
+		Assert.False(MathGameContent.checkMagnetResults(answer, new List<string>{"3", "plus", "plus"}));
+		Assert.False(MathGameContent.checkMagnetResults(answer, new List<string>{"3", "plus"}));
+		Assert.False(MathGameContent.checkMagnetResults(answer, new List<string>()));
+		
+		List<string> word = new List<string>{"c", "a", "t"};
+		Assert.True(ELAGameContent.checkMagnetResults(word, new List<string>{"t", "a", "c"}, false));
+		Assert.False(ELAGameContent.checkMagnetResults(word, new List<string>{"t", "a", "c"}, true));
+	}
+	
+	[Fact]
+	public void PluralsAndShufflesKeepTheirWords()
+	{
+		Assert.Equal("cat", ELAGameContent.dePlural("cats", 1));
+		Assert.Equal("cats", ELAGameContent.dePlural("cats", 2));
+		Assert.Equal("fish", ELAGameContent.dePlural("fish", 1));
+		
+		List<string> items = new List<string>{"a", "b", "c", "d", "e"};
+		Assert.Equal(items.OrderBy(s => s), MathGameContent.shuffle(new List<string>(items)).OrderBy(s => s));
+		Assert.Equal(items.OrderBy(s => s), ELAGameContent.shuffle(new List<string>(items)).OrderBy(s => s));
+	}
+}
