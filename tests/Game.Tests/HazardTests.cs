@@ -16,13 +16,13 @@ public class HazardTests
 	/// <summary>
 	/// A copy of one of the active level's pieces, ahead of the runner in its lane.
 	/// </summary>
-	static GameObject Place(string piece, float z)
+	static GameObject Place(string piece, float z, float x = 0)
 	{
 		Transform level = Engine.Find("levels/Infinite Objects (1)").transform;
 		GameObject template = level.Find(piece).gameObject;
 		GameObject go = (GameObject)Object.Instantiate(template);
 		go.transform.parent = level;
-		go.transform.position = new Vector3(PlayerController.instance.transform.position.x, template.transform.position.y, z);
+		go.transform.position = new Vector3(PlayerController.instance.transform.position.x + x, template.transform.position.y, z);
 		go.SetActive(true);
 		return go;
 	}
@@ -42,6 +42,13 @@ public class HazardTests
 		Assert.Equal(103, DataManager.instance.getLevelCoins());
 		Assert.False(pot.activeSelf);
 		Assert.True(TestHost.Logged("Audio: one shot KGSFX_Coin"));
+		
+		// The coin magnet reaches the next lane.
+		PowerUpManager.instance.activatePowerUp(PowerUpTypes.CoinMagnet);
+		GameObject coins = Place("Coins", 10, 2);
+		coins.GetComponent<CoinCTRL>().ShowProperCoin(true);
+		TestHost.Run("wait 2");
+		Assert.Empty(coins.GetComponentsInChildren<CoinObject>());
 	}
 	
 	[Fact]
