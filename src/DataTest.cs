@@ -50,9 +50,8 @@ public class DataTest : MonoBehaviour {
 		level = Int32.Parse(GUI.TextField(new Rect(260, Screen.height-50, 50f, 50f), string.Empty+level));
 		if(GUI.Button(new Rect(Screen.width-130, Screen.height-50, 100f, 50f), "Next")) {
 			round ++;
-			// Cycles round through 0..9; a lesson with fewer than ten questions will index past
-			// its end.
-			if(round>9) {
+			// Cycles round through the lesson's questions.
+			if(round>=lesson.Count) {
 				round = 0;
 			}
 			displayQuestion();
