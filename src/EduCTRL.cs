@@ -1118,8 +1118,8 @@ public class EduCTRL : MonoBehaviour
 			AlreadyAddedMastery = true;
 			
 			Dictionary<string, string> logLesson = new Dictionary<string, string>();
-			logLesson.Add("Lesson",curLesson);
-			logLesson.Add("Level",""+curLevel);
+			logLesson.Add("Lesson",curLessonRec);
+			logLesson.Add("Level",""+curLevelRec);
 			logLesson.Add("Content",""+Application.loadedLevelName);
 			FlurryAnalytics.Instance().LogEvent("Complete Content", logLesson);
 			
@@ -1133,7 +1133,7 @@ public class EduCTRL : MonoBehaviour
 			tLabel.text = thisLesson["CATEGORY"];
 			tLabel = MasteryCompletePanel.transform.FindChild("Mastery Label").GetComponent<UILabel>();
 			
-			tLabel.text = thisLesson["NAME"]+"\nLEVEL: "+curLevel+"\nREWARD: "+curLevelRec*100;
+			tLabel.text = thisLesson["NAME"]+"\nLEVEL: "+curLevelRec+"\nREWARD: "+curLevelRec*100;
 			
 			
 			GUIClickEventReceiver.Trigger(ClickType.CloseMasteryComplete, "KG_RewardFback_Mastery");
@@ -1141,7 +1141,7 @@ public class EduCTRL : MonoBehaviour
 			addDelayMissionItem("MASTERY");
 			// Levels 1 to 4 pay 100 coins per level, matching the reward label. Level 5 instead
 			// adds a trophy.
-			switch(curLevel)
+			switch(curLevelRec)
 			{
 				case 1:
 					DataManager.instance.adjustTotalCoins(100);

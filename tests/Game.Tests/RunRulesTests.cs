@@ -46,12 +46,13 @@ public class RunRulesTests
 		TestHost.Run("tick 10");
 		int coins = DataManager.instance.getTotalCoins();
 		string lesson = EduCTRL.curLesson;
+		int level = EduCTRL.curLevel;
 		
 		EduCTRL.instance.addToScore(5);
 		
-		Assert.True(TestHost.Logged("LogEvent Complete Content"));
+		Assert.True(TestHost.Logged("LogEvent Complete Content {Lesson=" + lesson + ", Level=" + level + ","));
 		Assert.True(EduCTRL.instance.MasteryCompletePanel.activeSelf);
-		Assert.Equal(coins + 100*EduCTRL.curLevel, DataManager.instance.getTotalCoins());
+		Assert.Equal(coins + 100*level, DataManager.instance.getTotalCoins());
 		Assert.Equal("5", EduCTRL.Log.Values.Last()["SCORE"]);
 		Assert.Equal(lesson, EduCTRL.Log.Values.Last()["LESSON"]);
 	}
