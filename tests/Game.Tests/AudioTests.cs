@@ -43,6 +43,7 @@ public class AudioTests
 		TestHost.Run("tick 2");
 		Assert.Equal(0, AudioManager.pendingAudio);
 		
+		AudioManager.stopVO();
 		AudioManager.playSound("KG_Test_Clip");
 		TestHost.Run("tick");
 		Assert.True(TestHost.Logged("Audio: play KG_Test_Clip"));
