@@ -17,7 +17,7 @@ public class AudioManager : MonoBehaviour
 	public float clipLength = 1f;
 	public float sndDelay = 0.25f;
 	
-	static Dictionary<string, byte[]> tempSounds = new Dictionary<string, byte[]>();
+	static HashSet<string> tempSounds = new HashSet<string>();
 	static Queue<string> voQueue = new Queue<string>();
 	static List<string> delayedClips = new List<string>();
 	static string playing = string.Empty;
@@ -43,7 +43,7 @@ public class AudioManager : MonoBehaviour
 		playingEnd = Time.time+clipLength;
 		if(delayedClips.Remove(playing))
 			playingEnd += sndDelay;
-		Debug.Log("Audio: play " + playing + (tempSounds.ContainsKey(playing) ? string.Empty : " (blank)"));
+		Debug.Log("Audio: play " + playing + (tempSounds.Contains(playing) ? string.Empty : " (blank)"));
 	}
 	
 	/// <summary>
@@ -51,27 +51,22 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	public static bool addTempSound(string clipName)
 	{
-		if(tempSounds.ContainsKey(clipName)) return true;
+		if(tempSounds.Contains(clipName)) return true;
 		string path = Path.Combine(Application.streamingAssetsPath, "Sounds", clipName + ".ogg");
 		if(!File.Exists(path)) return false;
 		
-		tempSounds.Add(clipName, null);
-		if(instance == null)
+		tempSounds.Add(clipName);
+		if(instance != null)
 		{
-			tempSounds[clipName] = File.ReadAllBytes(path);
-			return true;
+			pendingAudio++;
+			instance.StartCoroutine(loadSound(path));
 		}
-		pendingAudio++;
-		instance.StartCoroutine(loadSound(clipName, path));
 		return true;
 	}
 	
-	static IEnumerator loadSound(string clipName, string path)
+	static IEnumerator loadSound(string path)
 	{
-		WWW www = new WWW("file://" + path);
-		yield return www;
-		if(tempSounds.ContainsKey(clipName))
-			tempSounds[clipName] = www.bytes;
+		yield return new WWW("file://" + path);
 		pendingAudio--;
 	}
 	
