@@ -112,6 +112,8 @@ public static partial class Scenes
 	// The lesson test screens
 	static void DataTestScene()
 	{
+		// LessonData starts first: the questions load their pictures through it.
+		LessonRunner(Make("GUI").transform);
 		GameObject root = Make("DataTest");
 		DataTest test = root.AddComponent<DataTest>();
 		test.lessonId = "K.CC.1";
@@ -128,7 +130,6 @@ public static partial class Scenes
 		for(int i = 0; i < 5; i++)
 			dogs.Add(AnswerAnimal(Make("Dog" + i, root.transform)).transform);
 		test.dogs = dogs.ToArray();
-		LessonRunner(root.transform);
 		Make("Camera").AddComponent<Camera>();
 		Make("AudioManager").AddComponent<AudioManager>();
 	}

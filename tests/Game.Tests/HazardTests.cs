@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 4: the runner's pickups, obstacles and pits, placed in its lane as the generator places them.
+/// The runner's pickups, obstacles and pits, placed in its lane as the generator places them.
 /// </summary>
 public class HazardTests
 {

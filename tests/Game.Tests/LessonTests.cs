@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Jobs 7 and 8: every lesson the Player and PlayerR tables offer gives its question set at levels
+/// Every lesson the Player and PlayerR tables offer gives its question set at levels
 /// 1-5, as LessonData asks for it; then the rules the questions rest on.
 /// </summary>
 public class LessonTests

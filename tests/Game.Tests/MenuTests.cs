@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 2: the main menu follows the tutorial step, the hints show, the first tap of a button says
+/// The main menu follows the tutorial step, the hints show, the first tap of a button says
 /// its voice prompt.
 /// </summary>
 public class MenuTests

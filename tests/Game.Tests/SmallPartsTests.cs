@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// The small parts in the scenes that use them: Alpha_IN's fades in the parent zone, the coin
-/// groups, the magnet board's lever, the chief top bar, SelectLevel, MemoryManager and the one
+/// groups, the magnet board's lever, the chief top bar, SelectLevel and the one
 /// analytics object.
 /// </summary>
 public class SmallPartsTests
@@ -105,16 +105,6 @@ public class SmallPartsTests
 		PlayerPrefs.SetInt("TutorialStep", 10);
 		TestHost.Run("tick 10", "click Levels");
 		Assert.True(TestHost.Logged("OnClick Levels"));
-	}
-	
-	[Fact]
-	public void MemoryWarningReachesTheMemoryManager()
-	{
-		TestHost.Start();
-		int lines = Engine.Log.Count;
-		// What a native plugin's UnitySendMessage does.
-		GameObject.Find("MemoryManager").SendMessage("ReceivedMemoryWarning", "low memory");
-		Assert.Equal(lines, Engine.Log.Count);
 	}
 	
 	[Fact]

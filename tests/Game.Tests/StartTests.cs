@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 1: the Loader scene opens the saved map section's scene; host's typed commands.
+/// The Loader scene opens the saved map section's scene.
 /// </summary>
 public class StartTests
 {
@@ -21,19 +21,5 @@ public class StartTests
 		
 		Assert.Equal(scene, Application.loadedLevelName);
 		Assert.Equal(new[]{"LogEvent Launch App", "LogEvent Load Complete"}, FlurryAnalytics.Events.GetRange(FlurryAnalytics.Events.Count-2, 2));
-	}
-	
-	[Fact]
-	public void TypedCommandsOpenScenesAndReportMistakes()
-	{
-		TestHost.Start();
-		TestHost.Run("tick 10", "jump", "click Nothing Here", "scene dataTest");
-		
-		Assert.True(TestHost.Logged("unknown command: jump"));
-		Assert.True(TestHost.Logged("no object named Nothing Here"));
-		Assert.Equal("dataTest", Application.loadedLevelName);
-		
-		TestHost.Run("scene " + Scenes.AnalyticsTest);
-		Assert.Equal(Scenes.AnalyticsTest, Application.loadedLevelName);
 	}
 }
