@@ -51,6 +51,7 @@ public static partial class Scenes
 		Newsletter(gui.transform);
 		ParentZone(gui.transform);
 		SmallParts(gui.transform);
+		MagnetBoard(gui.transform);
 		
 		GameObject levels = Make("levels");
 		for(int i = 1; i <= 9; i++)

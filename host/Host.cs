@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -101,8 +102,26 @@ public static class Host
 	static GameObject find(string name)
 	{
 		GameObject go = Engine.Find(name);
+		// NAME#N: the Nth of the objects so named (of the path's parent, when a path is given).
+		int hash = name.LastIndexOf('#'), n;
+		if(go == null && hash > 0 && int.TryParse(name.Substring(hash+1), out n))
+			go = nth(name.Substring(0, hash), n);
 		if(go == null) say("no object named " + name);
 		return go;
+	}
+	
+	static GameObject nth(string path, int n)
+	{
+		int slash = path.LastIndexOf('/');
+		string name = path.Substring(slash+1);
+		IEnumerable<GameObject> all = Engine.Objects;
+		if(slash > 0)
+		{
+			GameObject parent = Engine.Find(path.Substring(0, slash));
+			if(parent == null) return null;
+			all = all.Where(g => g.transform.parent == parent.transform);
+		}
+		return all.Where(g => g.name == name).Skip(n-1).FirstOrDefault();
 	}
 	
 	/// <summary>

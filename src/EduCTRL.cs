@@ -1164,8 +1164,8 @@ public class EduCTRL : MonoBehaviour
 		else
 		{
 			Dictionary<string, string> logLesson = new Dictionary<string, string>();
-			logLesson.Add("Lesson",curLesson);
-			logLesson.Add("Level",""+curLevel);
+			logLesson.Add("Lesson",curLessonRec);
+			logLesson.Add("Level",""+curLevelRec);
 			logLesson.Add("Content",""+Application.loadedLevelName);
 			FlurryAnalytics.Instance().LogEvent("Play Content", logLesson);
 		}

@@ -2463,7 +2463,6 @@ public class LessonData : MonoBehaviour {
         }
         if (Skill_CTRL.pickedLesson)
         {
-            Skill_CTRL.pickedLesson = false;//Hard off here
             tBack = mag_EndGame.transform.FindChild("Play");
         }
         else
