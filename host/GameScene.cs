@@ -52,6 +52,7 @@ public static partial class Scenes
 		ParentZone(gui.transform);
 		SmallParts(gui.transform);
 		PickerMapMissions(gui.transform, guiManager);
+		MagnetBoard(gui.transform);
 		
 		GameObject levels = Make("levels");
 		for(int i = 1; i <= 9; i++)
