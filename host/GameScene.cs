@@ -254,35 +254,6 @@ public static partial class Scenes
 	}
 	
 	/// <summary>
-	/// The store catalogue: one runner, no hats, heads or hair to buy, and the six boost packs.
-	/// </summary>
-	static void Catalogue(DataManager data)
-	{
-		data.characterPrefabs = new GameObject[]{Runner()};
-		data.characterCosts = new int[]{0};
-		data.characterTitles = new string[]{"Pup"};
-		data.characterDescriptions = new string[]{"A puppy who loves to run."};
-		data.characterCustomizable = new bool[]{false};
-		data.characterLinkedHeads = new int[]{0};
-		data.characterHeadFilters = new string[]{"0"};
-		data.hatPrefabs = new GameObject[]{Engine.Prefab("No Hat")};
-		data.hatCosts = new int[]{0};
-		data.hatTitles = new string[]{"No Hat"};
-		data.hatDescriptions = new string[]{""};
-		data.headPrefabs = new GameObject[]{Engine.Prefab("Head")};
-		data.headCosts = new int[]{0};
-		data.headHairRestrictions = new string[]{"0"};
-		data.headHatRestrictions = new string[]{"0"};
-		data.hairPrefabs = new GameObject[]{Engine.Prefab("Hair")};
-		data.hairCosts = new int[]{0};
-		data.powerUpPrefabs = new GameObject[6];
-		for(int i = 0; i < 6; i++)
-			data.powerUpPrefabs[i] = Engine.Prefab(((PowerUpTypes)i).ToString());
-		data.powerUpCosts = new int[]{200, 200, 300, 400, 800, 0};
-		data.powerUpDescriptions = new string[]{"Double coins", "Coin magnet", "Shield", "Rocket", "All in one", "No pack"};
-	}
-	
-	/// <summary>
 	/// The runner: tagged Player on the Player layer, with its animations, the camera's spot and
 	/// the coin magnet's trigger.
 	/// </summary>

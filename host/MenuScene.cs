@@ -46,8 +46,7 @@ public static partial class Scenes
 		ClickButton("MainMenu", g.endGamePanel.transform, ClickType.MainMenu);
 		MissionMarks(g.endGamePanel.transform);
 		
-		g.storePanel = Make("Store", gui, false);
-		g.storeBackToMainMenuButton = Button("StoreBack", g.storePanel.transform);
+		Store(g, gui);
 		g.statsPanel = Make("Stats", gui, false);
 		g.magnetPanel = Make("Magnet", gui, false);
 		g.missionsPanel = Make("Missions", gui, false);

@@ -27,6 +27,10 @@ public class GameManager : MonoBehaviour
 	bool gameActive = false;
 	bool gamePaused = false;
 	string GameMode = string.Empty;
+	GameObject storeOpenedFrom;
+	PowerUpTypes runPack = PowerUpTypes.None;
+	int customHead = -1;
+	int customHair = -1;
 	
 	void Awake()
 	{
@@ -44,6 +48,14 @@ public class GameManager : MonoBehaviour
 			PlayerPrefs.SetInt(GameMode+"autoStart", -1);
 			StartCoroutine(autoStartGame());
 		}
+		
+		// The pause panel's shop button reloads the scene with StartInShop set; the store then
+		// opens as the menu's Store button opens it.
+		if(PlayerPrefs.GetInt(GameMode+"StartInShop", 0) == 1)
+		{
+			PlayerPrefs.SetInt(GameMode+"StartInShop", 0);
+			StartCoroutine(startInShop());
+		}
 	}
 	
 	void Update()
@@ -57,6 +69,13 @@ public class GameManager : MonoBehaviour
 		while(EduCTRL.instance.loaded < 2)
 			yield return null;
 		startGame(false);
+	}
+	
+	IEnumerator startInShop()
+	{
+		while(EduCTRL.instance.loaded < 2)
+			yield return null;
+		GUIManager.instance.mainMenuPanel.transform.FindChild("Store").GetComponent<GUIClickEventReceiver>().OnClick();
 	}
 	
 	void spawnCharacter()
@@ -92,9 +111,9 @@ public class GameManager : MonoBehaviour
 		PlayerAnimation.instance.run();
 		CameraController.instance.setPlayerAsParent(fromRestart);
 		
-		PowerUpTypes pack = (PowerUpTypes)DataManager.instance.getSelectedPowerBP();
-		if(pack != PowerUpTypes.None)
-			PowerUpManager.instance.activatePowerUp(pack);
+		runPack = (PowerUpTypes)DataManager.instance.getSelectedPowerBP();
+		if(runPack != PowerUpTypes.None)
+			PowerUpManager.instance.activatePowerUp(runPack);
 		
 		InfiniteObjectGenerator.instance.startGame();
 	}
@@ -154,9 +173,14 @@ public class GameManager : MonoBehaviour
 		return PowerUpManager.instance.isPowerUpActive(PowerUpTypes.DoubleCoin) ? 2 : 1;
 	}
 	
+	/// <summary>
+	/// Uses up the pack the run started with, once: the end-game panel shown again on the way back
+	/// from the store keeps a pack bought there.
+	/// </summary>
 	public void consumePowerBP()
 	{
-		DataManager.instance.consumePowerUp((PowerUpTypes)DataManager.instance.getSelectedPowerBP());
+		DataManager.instance.consumePowerUp(runPack);
+		runPack = PowerUpTypes.None;
 	}
 	
 	public void purchaseCharacter(int index)
@@ -172,15 +196,17 @@ public class GameManager : MonoBehaviour
 	public void purchaseHead(int index)
 	{
 		DataManager.instance.purchase("Head", index, DataManager.instance.getHeadCost(index));
+		saveCustomParts();
 	}
 	
 	public void purchaseHair(int index)
 	{
 		DataManager.instance.purchase("Hair", index, DataManager.instance.getHairCost(index));
+		saveCustomParts();
 	}
 	
 	/// <summary>
-	/// Buys one more of a boost pack; the bought count feeds the "BUY PACK" missions.
+	/// Buys one more of a boost pack. Its callers count the purchase for the "BUY PACK" missions.
 	/// </summary>
 	public void upgradePowerUp(PowerUpTypes powerUp)
 	{
@@ -189,7 +215,6 @@ public class GameManager : MonoBehaviour
 		
 		DataManager.instance.adjustTotalCoins(-cost);
 		DataManager.instance.upgradePowerUp(powerUp);
-		PlayerPrefs.SetInt(GameMode+"BoughtBPs", PlayerPrefs.GetInt(GameMode+"BoughtBPs", 0)+1);
 	}
 	
 	public void selectCharacter(int index)
@@ -204,19 +229,40 @@ public class GameManager : MonoBehaviour
 			DataManager.instance.setSelected("Hat", index);
 	}
 	
+	/// <summary>
+	/// The store's customization picks the head, then a hair the head allows; the pair is saved
+	/// once both parts are owned, so an unbought part is never worn and the saved pair always
+	/// fits the head's restrictions.
+	/// </summary>
 	public void selectHead(int index)
 	{
-		DataManager.instance.setSelected("Head", index);
+		customHead = index;
 	}
 	
 	public void selectHair(int index)
 	{
-		DataManager.instance.setSelected("Hair", index);
+		customHair = index;
+		saveCustomParts();
 	}
 	
+	void saveCustomParts()
+	{
+		DataManager data = DataManager.instance;
+		if(customHead < 0 || customHair < 0) return;
+		if(data.getHeadCost(customHead) == -1 && data.getHairCost(customHair) == -1)
+		{
+			data.setSelected("Head", customHead);
+			data.setSelected("Hair", customHair);
+		}
+	}
+	
+	/// <summary>
+	/// Puts on a pack that is owned (or none); browsing the store's packs passes unbought ones.
+	/// </summary>
 	public void selectPowerBP(PowerUpTypes powerUp)
 	{
-		DataManager.instance.setSelectedPowerBP(powerUp);
+		if(DataManager.instance.getPowerUpCost(powerUp) == -1)
+			DataManager.instance.setSelectedPowerBP(powerUp);
 	}
 	
 	/// <summary>
@@ -229,11 +275,33 @@ public class GameManager : MonoBehaviour
 		PlayerPrefs.SetInt((StaticVersion.levelOffset == 0) ? "MapSection" : "MapSectionR", section+StaticVersion.levelOffset);
 	}
 	
+	/// <summary>
+	/// Opens the store over the menu or the end-game panel, whichever showed, or closes it and
+	/// brings that panel back. The panel left slides out and is disabled once its clip has played,
+	/// so the button that opened the store still runs its click. Only the back button to that panel
+	/// shows, and swipes rotate the store's items while it is open.
+	/// </summary>
 	public void showStore(bool show)
 	{
 		GUIManager gui = GUIManager.instance;
-		InfiniteRunnerStarterPackUtility.ActiveRecursively(gui.mainMenuPanel.transform, !show);
+		if(show)
+			storeOpenedFrom = (gui.guiState == GUIState.EndGame) ? gui.endGamePanel : gui.mainMenuPanel;
+		if(storeOpenedFrom != null)
+		{
+			string clip = (storeOpenedFrom == gui.endGamePanel) ? gui.endGamePlayAnimationName : "Center Main Menu Transition";
+			if(show)
+				ActiveAnimation.Play(storeOpenedFrom.animation, clip, AnimationOrTween.Direction.Reverse, AnimationOrTween.EnableCondition.DoNothing, AnimationOrTween.DisableCondition.DisableAfterReverse);
+			else
+				ActiveAnimation.Play(storeOpenedFrom.animation, clip, AnimationOrTween.Direction.Forward, AnimationOrTween.EnableCondition.EnableThenPlay, AnimationOrTween.DisableCondition.DoNotDisable);
+		}
+		
 		InfiniteRunnerStarterPackUtility.ActiveRecursively(gui.storePanel.transform, show);
+		if(show)
+		{
+			gui.storeBackToMainMenuButton.SetActive(storeOpenedFrom == gui.mainMenuPanel);
+			gui.storeBackToEndGameButton.SetActive(storeOpenedFrom == gui.endGamePanel);
+		}
+		Shop_touch_CTRL.instance.setSwipeEnabled(show);
 		StaticData.TimeToBlink = show ? Time.time+3 : 0;
 	}
 	

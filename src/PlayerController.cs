@@ -36,13 +36,12 @@ public class PlayerController : MonoBehaviour
 	Vector3 colliderCenter;
 	Vector3 colliderSize;
 	
+	/// <summary>
+	/// Sets up at once, so a player respawned just before a run starts is ready for it.
+	/// </summary>
 	void Awake()
 	{
 		instance = this;
-	}
-	
-	void Start()
-	{
 		groundY = transform.position.y;
 		thisCollider = GetComponent<BoxCollider>();
 		playerAnimation = GetComponent<PlayerAnimation>();

@@ -48,7 +48,7 @@ public class SmallPartsTests
 	{
 		TestHost.Start();
 		TestHost.Run("tick 10");
-		GameManager.instance.selectPowerBP(pack);
+		DataManager.instance.setSelectedPowerBP(pack);
 		TestHost.Run("click PlayFUE", "tick 30");
 		return Engine.Objects.Where(o => o.activeInHierarchy && o.GetComponent<CoinCTRL>() != null)
 			.Select(o => o.transform.Cast<Transform>().Count(row => row.gameObject.activeSelf)).ToArray();
