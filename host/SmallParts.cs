@@ -72,6 +72,7 @@ public static partial class Scenes
 			parent.inGamePlayAnimDir[i] = fadeOut ? Direction.Reverse : Direction.Forward;
 			parent.inGamePlayAnimEndCondition[i] = fadeOut ? DisableCondition.DisableAfterReverse : DisableCondition.DoNotDisable;
 		}
+		ParentLinks(zone);
 	}
 	
 	/// <summary>

@@ -30,21 +30,26 @@ public class StaticVersion : MonoBehaviour
 		string[] math = new string[]{"Edu-Scene-full", "MapArea02", "MapArea03"};
 		string[] reading = new string[]{"Reading01", "Reading02", "Reading03"};
 		
-		// A combined build waits with -1 until the player picks math or reading.
+		// A combined build starts on its math half; the lesson swap flips it to reading and back.
+		// Each build rates on its own store page.
 		switch(gameVersion)
 		{
 			case "reading":
 				levels = new string[]{reading[0], reading[1], reading[2], reading[0], reading[1], reading[2]};
 				levelOffset = 3;
+				GoogleClassID = "com.example.runner.elak";
 				break;
 			case "combined":
 				levels = new string[]{math[0], math[1], math[2], reading[0], reading[1], reading[2]};
-				levelOffset = -1;
+				levelOffset = 0;
+				GoogleClassID = "com.example.runner.combok";
 				break;
 			default:
 				levels = math;
 				levelOffset = 0;
+				GoogleClassID = "com.example.runner.mathk";
 				break;
 		}
+		GooglePayLink = "https://play.google.com/store/apps/details?id=" + GoogleClassID;
 	}
 }
