@@ -23,13 +23,11 @@ public class ReadingTests
 	}
 	
 	/// <summary>
-	/// A tap on the lesson picker's swap button.
+	/// The lesson picker's swap button, then the scene reloaded.
 	/// </summary>
 	static void Swap()
 	{
-		GameObject button = Scenes.ClickButton("SwapLessons", null, ClickType.SwapLessons);
-		button.GetComponent<GUIClickEventReceiver>().OnClick();
-		TestHost.Run("wait 2");
+		TestHost.Run("click Levels", "wait 1", "click SwapLessons", "wait 2");
 	}
 	
 	[Fact]
@@ -56,7 +54,7 @@ public class ReadingTests
 		Swap();
 		Assert.Equal(0, StaticVersion.levelOffset);
 		Assert.Equal(mathLesson, Assert.Single(EduCTRL.Log.Values)["LESSON"]);
-		Assert.True(Engine.Find("Play").activeSelf);
+		Assert.True(Engine.Find("Main Menu/Play").activeSelf);
 		
 		// The next start is on the math half again; the reading half's run stays saved.
 		TestHost.Start("combined", data);
