@@ -67,7 +67,16 @@ public static partial class Scenes
 		GameObject play = ClickButton("Play", endGame.transform, ClickType.SkipMagnetGame);
 		Play(play, endGame, Direction.Reverse);
 		ClickButton("Back", endGame.transform, ClickType.MagnetBackToLesson);
-		Button("OpenBoost", endGame.transform);
+		// OpenBoost offers the boost packs instead of the reward not won.
+		GameObject openBoost = Button("OpenBoost", endGame.transform);
+		Play(openBoost, endGame, Direction.Reverse);
+		UIPlayAnimation offer = openBoost.AddComponent<UIPlayAnimation>();
+		offer.target = gui.Find("GUIManager").GetComponent<GUIManager>().magnetPanel.animation;
+		offer.clipName = OfferClip;
+		offer.ifDisabledOnPlay = EnableCondition.EnableThenPlay;
+		UIButtonMessage update = openBoost.AddComponent<UIButtonMessage>();
+		update.target = gui.Find("Boost Offer").gameObject;
+		update.functionName = "doUIupdate";
 		
 		lessonData.mag_RewardBuildPanel = Make("mag_RewardBuildPanel", board);
 		string[] rewards = {"Doubler", "Magnet", "Shield", "Rocket"};
@@ -84,11 +93,9 @@ public static partial class Scenes
 			lessonData.mag_RewardBuildTXTRs[i] = new Texture2D(2, 2);
 		}
 		
-		// The menu's magnet panel: presented from the main menu, it offers the board or the run.
+		// The menu's magnet panel, beside the boost offer and the run, offers the board.
 		GameObject panel = gui.Find("GUIManager").GetComponent<GUIManager>().magnetPanel;
-		Play(ClickButton("MagnetGame", gui.Find("Main Menu"), ClickType.PresentMagnetGame), panel, Direction.Forward);
-		Play(ClickButton("PlayBoard", panel.transform, ClickType.PlayMagnetGame), panel, Direction.Reverse);
-		Play(ClickButton("SkipBoard", panel.transform, ClickType.SkipMagnetGame), panel, Direction.Reverse);
+		Hide(ClickButton("PlayBoard", panel.transform, ClickType.PlayMagnetGame), panel.animation);
 		
 		Tutorial_CTRL tutorial = gui.Find("Tutorial").GetComponent<Tutorial_CTRL>();
 		tutorial.stageText[10] = "Drag a magnet onto the board!";

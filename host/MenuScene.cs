@@ -46,9 +46,9 @@ public static partial class Scenes
 		ClickButton("MainMenu", g.endGamePanel.transform, ClickType.MainMenu);
 		MissionMarks(g.endGamePanel.transform);
 		
+		g.magnetPanel = Make("Magnet", gui, false);
 		Store(g, gui);
 		g.statsPanel = Make("Stats", gui, false);
-		g.magnetPanel = Make("Magnet", gui, false);
 		g.missionsPanel = Make("Missions", gui, false);
 		g.missionsBackToMainMenuButton = Button("MissionsBack", g.missionsPanel.transform);
 		g.missionsBackToEndGameButton = Button("MissionsBackToEnd", g.missionsPanel.transform);

@@ -1,6 +1,6 @@
 // Stand-in for the game scenes' store and boost offer: the store panel with its labels, tabs,
 // arrows, buy and back buttons, preview points, swipe control and need-coins popup; the boost
-// offer panel with its five packs, wallet and Play; and the store's catalogue.
+// offer on the menu's magnet panel with its five packs, wallet and Play; and the store's catalogue.
 using UnityEngine;
 
 public static partial class Scenes
@@ -9,7 +9,7 @@ public static partial class Scenes
 	
 	/// <summary>
 	/// The store, opened by the Store buttons of the menu and the end-game panel, and after a
-	/// reload by the pause panel's shop button; the boost offer, opened by the menu's Boost button.
+	/// reload by the pause panel's shop button; the boost offer, opened by the menu's MagnetGame button.
 	/// </summary>
 	static void Store(GUIManager g, Transform gui)
 	{
@@ -58,12 +58,13 @@ public static partial class Scenes
 	}
 	
 	/// <summary>
-	/// The boost offer: a button a pack with its price, "Put On" text and lock, the wallet, and
-	/// Play, which the offer presses itself after a purchase.
+	/// The boost offer on the menu's magnet panel, which the menu's MagnetGame button presents: a
+	/// button a pack with its price, "Put On" text and lock, the wallet, and Play (the run), which
+	/// the offer presses itself after a purchase.
 	/// </summary>
 	static void BoostOffer(GUIManager g, Transform gui)
 	{
-		GameObject panel = Make("Boost Panel", gui, false);
+		GameObject panel = g.magnetPanel;
 		Animation anim = Anim(panel, OfferClip);
 		foreach(string pack in new string[]{"Doubler", "Magnet", "Shield", "Rocket", "All-in-one"})
 		{
@@ -82,7 +83,7 @@ public static partial class Scenes
 		offer.boostPanel = panel.transform;
 		offer.WalletPanel = wallet.transform;
 		
-		GameObject open = ClickButton("Boost", g.mainMenuPanel.transform, ClickType.PresentMagnetGame);
+		GameObject open = ClickButton("MagnetGame", g.mainMenuPanel.transform, ClickType.PresentMagnetGame);
 		UIPlayAnimation show = open.AddComponent<UIPlayAnimation>();
 		show.target = anim;
 		show.clipName = OfferClip;

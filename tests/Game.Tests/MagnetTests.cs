@@ -216,7 +216,7 @@ public class MagnetTests
 	public void MagnetPanelsSkipStartsTheRun()
 	{
 		TestHost.Start();
-		TestHost.Run("tick 10", "click MagnetGame", "click SkipBoard", "wait 1");
+		TestHost.Run("tick 10", "click MagnetGame", "click Magnet/Play", "wait 1");
 		Assert.Equal(GUIState.InGame, GUIManager.instance.guiState);
 		Assert.False(Engine.Find("Magnet").activeSelf);
 		Assert.False(Engine.Find("mag_bottomSprite").activeSelf);

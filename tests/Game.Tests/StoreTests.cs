@@ -85,8 +85,8 @@ public class StoreTests
 	public void BoostOfferBuysAPackAndStartsTheRunWithIt()
 	{
 		StartWith(500);
-		TestHost.Run("click Boost");
-		Assert.True(Shown("Boost Panel"));
+		TestHost.Run("click MagnetGame");
+		Assert.True(Shown("Magnet"));
 		Assert.Equal("500", Text("Wallet/Coins"));
 		Assert.Equal("150", Text("boost - Doubler/Cost"));
 		// Shield, rocket and all-in-one unlock with the missions.
@@ -98,7 +98,7 @@ public class StoreTests
 		Assert.Equal(350, DataManager.instance.getTotalCoins());
 		Assert.Equal((int)PowerUpTypes.DoubleCoin, DataManager.instance.getSelectedPowerBP());
 		Assert.True(player == null);
-		Assert.False(Shown("Boost Panel"));
+		Assert.False(Shown("Magnet"));
 		Assert.True(Shown("In Game Top"));
 		Assert.True(PlayerController.instance.enabled);
 		Assert.True(PowerUpManager.instance.isPowerUpActive(PowerUpTypes.DoubleCoin));
@@ -119,7 +119,7 @@ public class StoreTests
 		// The boost offer's buttons of packs the wallet does not cover cannot be tapped.
 		TestHost.Run("click StoreBack", "wait 2");
 		PlayerPrefs.SetInt("TotalCoins", 100);
-		TestHost.Run("click Boost", "click boost - Doubler/Background");
+		TestHost.Run("click MagnetGame", "click boost - Doubler/Background");
 		Assert.True(TestHost.Logged("click refused: boost - Doubler/Background"));
 		Assert.Equal(150, DataManager.instance.getPowerUpCost(PowerUpTypes.DoubleCoin));
 		Assert.Equal((int)PowerUpTypes.None, DataManager.instance.getSelectedPowerBP());
@@ -148,7 +148,7 @@ public class StoreTests
 		
 		// The boost offer shows it as "Put On" and wears it without paying.
 		DataManager.instance.setSelectedPowerBP(PowerUpTypes.None);
-		TestHost.Run("click StoreBack", "wait 2", "click Boost");
+		TestHost.Run("click StoreBack", "wait 2", "click MagnetGame");
 		Assert.Equal("Put On", Text("boost - Magnet/altTXT"));
 		int coins = DataManager.instance.getTotalCoins();
 		TestHost.Run("click boost - Magnet/Background", "tick 3");
@@ -199,7 +199,7 @@ public class StoreTests
 		TestHost.Run("click Store", "wait 0.2", "click Tools", "wait 0.2", "click StoreNext", "click Purchase");
 		Assert.Equal(1, PlayerPrefs.GetInt("BoughtBPs"));
 		StartWith(1000);
-		TestHost.Run("click Boost", "click boost - Magnet/Background");
+		TestHost.Run("click MagnetGame", "click boost - Magnet/Background");
 		Assert.Equal(1, PlayerPrefs.GetInt("BoughtBPs"));
 	}
 }
