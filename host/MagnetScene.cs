@@ -53,9 +53,7 @@ public static partial class Scenes
 		GameObject lever = bottom.Find("Lever").gameObject;
 		lever.transform.localPosition = new Vector3(430, 0, 0);
 		lever.GetComponent<BoxCollider>().size = new Vector3(60, 100, 1);
-		UIButtonMessage pull = lever.AddComponent<UIButtonMessage>();
-		pull.target = lessonData.gameObject;
-		pull.functionName = "PullLever";
+		Message(lever, lessonData.gameObject, "PullLever");
 		
 		// The end of the game: the reward shown, then Play (the run), Back (the lesson picked) or
 		// OpenBoost, as the score and the lesson's origin allow.
@@ -70,13 +68,9 @@ public static partial class Scenes
 		// OpenBoost offers the boost packs instead of the reward not won.
 		GameObject openBoost = Button("OpenBoost", endGame.transform);
 		Play(openBoost, endGame, Direction.Reverse);
-		UIPlayAnimation offer = openBoost.AddComponent<UIPlayAnimation>();
-		offer.target = gui.Find("GUIManager").GetComponent<GUIManager>().magnetPanel.animation;
-		offer.clipName = OfferClip;
-		offer.ifDisabledOnPlay = EnableCondition.EnableThenPlay;
-		UIButtonMessage update = openBoost.AddComponent<UIButtonMessage>();
-		update.target = gui.Find("Boost Offer").gameObject;
-		update.functionName = "doUIupdate";
+		GameObject magnetPanel = gui.Find("GUIManager").GetComponent<GUIManager>().magnetPanel;
+		PlayClip(openBoost, magnetPanel, OfferClip, Direction.Forward);
+		Message(openBoost, gui.Find("Boost Offer").gameObject, "doUIupdate");
 		
 		lessonData.mag_RewardBuildPanel = Make("mag_RewardBuildPanel", board);
 		string[] rewards = {"Doubler", "Magnet", "Shield", "Rocket"};
@@ -94,8 +88,7 @@ public static partial class Scenes
 		}
 		
 		// The menu's magnet panel, beside the boost offer and the run, offers the board.
-		GameObject panel = gui.Find("GUIManager").GetComponent<GUIManager>().magnetPanel;
-		Hide(ClickButton("PlayBoard", panel.transform, ClickType.PlayMagnetGame), panel.animation);
+		PlayClip(ClickButton("PlayBoard", magnetPanel.transform, ClickType.PlayMagnetGame), magnetPanel, OfferClip, Direction.Reverse);
 		
 		Tutorial_CTRL tutorial = gui.Find("Tutorial").GetComponent<Tutorial_CTRL>();
 		tutorial.stageText[10] = "Drag a magnet onto the board!";

@@ -118,18 +118,4 @@ public static partial class Scenes
 			PlayClip(close, panel, "Bottom Mission Transition", Direction.Reverse);
 		}
 	}
-	
-	/// <summary>
-	/// NGUI's play-animation on a button: a tap plays target's clip (enabling it first); played in
-	/// reverse, it hides the target when done.
-	/// </summary>
-	static void PlayClip(GameObject button, GameObject target, string clip, Direction direction)
-	{
-		UIPlayAnimation play = button.AddComponent<UIPlayAnimation>();
-		play.target = Clip(target, clip);
-		play.clipName = clip;
-		play.playDirection = direction;
-		play.ifDisabledOnPlay = EnableCondition.EnableThenPlay;
-		play.disableWhenFinished = DisableCondition.DisableAfterReverse;
-	}
 }

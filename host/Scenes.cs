@@ -67,10 +67,18 @@ public static partial class Scenes
 	public static GameObject MessageButton(string name, Transform parent, GameObject target, string method)
 	{
 		GameObject go = Button(name, parent);
-		UIButtonMessage message = go.AddComponent<UIButtonMessage>();
+		Message(go, target, method);
+		return go;
+	}
+	
+	/// <summary>
+	/// NGUI's button message on a button: a tap calls target's method by name.
+	/// </summary>
+	public static void Message(GameObject button, GameObject target, string method)
+	{
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 		message.target = target;
 		message.functionName = method;
-		return go;
 	}
 	
 	public static Animation Anim(GameObject go, params string[] clips)

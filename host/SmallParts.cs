@@ -98,13 +98,22 @@ public static partial class Scenes
 	}
 	
 	/// <summary>
-	/// NGUI's play-animation on a button: a tap plays target's clip, enabling it first.
+	/// NGUI's play-animation on a button: a tap plays target's "Alpha-IN" clip.
 	/// </summary>
 	static void Play(GameObject button, GameObject target, Direction direction)
 	{
+		PlayClip(button, target, "Alpha-IN", direction);
+	}
+	
+	/// <summary>
+	/// NGUI's play-animation on a button: a tap plays target's clip (enabling it first); played in
+	/// reverse, it hides the target when done.
+	/// </summary>
+	static void PlayClip(GameObject button, GameObject target, string clip, Direction direction)
+	{
 		UIPlayAnimation play = button.AddComponent<UIPlayAnimation>();
-		play.target = Clip(target, "Alpha-IN");
-		play.clipName = "Alpha-IN";
+		play.target = Clip(target, clip);
+		play.clipName = clip;
 		play.playDirection = direction;
 		play.ifDisabledOnPlay = EnableCondition.EnableThenPlay;
 		play.disableWhenFinished = DisableCondition.DisableAfterReverse;
@@ -123,9 +132,7 @@ public static partial class Scenes
 		lever.AddComponent<LeverAnimation>();
 		if(lever.GetComponent<BoxCollider>() == null) lever.AddComponent<BoxCollider>();
 		if(lever.GetComponent<UIButton>() == null) lever.AddComponent<UIButton>();
-		UIButtonMessage message = lever.AddComponent<UIButtonMessage>();
-		message.target = lever;
-		message.functionName = "DoAnimation";
+		Message(lever, lever, "DoAnimation");
 		
 		gui.Find("Main Menu/Levels").gameObject.AddComponent<SelectLevel>();
 	}

@@ -2,6 +2,7 @@
 // arrows, buy and back buttons, preview points, swipe control and need-coins popup; the boost
 // offer on the menu's magnet panel with its five packs, wallet and Play; and the store's catalogue.
 using UnityEngine;
+using AnimationOrTween;
 
 public static partial class Scenes
 {
@@ -43,15 +44,12 @@ public static partial class Scenes
 		g.storeHelmetTog.activeSprite = Sprite("Checkmark", helmet.transform);
 		g.storeHelmetTog.startsActive = true;
 		Label("Label", helmet.transform, "Hide Helmet");
-		UIButtonMessage helmetMessage = helmet.AddComponent<UIButtonMessage>();
-		helmetMessage.target = g.gameObject;
-		helmetMessage.functionName = "ToggleShowHelmetPreview";
+		Message(helmet, g.gameObject, "ToggleShowHelmetPreview");
 		g.storeCharacterPreviewTransform = Make("Character Preview", store).transform;
 		g.storePowerUpPreviewTransform = Make("PowerUp Preview", store).transform;
 		
 		g.NoCoinsPanel = Make("NoCoins", gui, false);
-		Animation noCoins = Anim(g.NoCoinsPanel, OfferClip);
-		Hide(Button("NoCoinsClose", g.NoCoinsPanel.transform), noCoins);
+		PlayClip(Button("NoCoinsClose", g.NoCoinsPanel.transform), g.NoCoinsPanel, OfferClip, Direction.Reverse);
 		
 		Make("Shop Touch", gui).AddComponent<Shop_touch_CTRL>();
 		BoostOffer(g, gui);
@@ -65,7 +63,6 @@ public static partial class Scenes
 	static void BoostOffer(GUIManager g, Transform gui)
 	{
 		GameObject panel = g.magnetPanel;
-		Animation anim = Anim(panel, OfferClip);
 		foreach(string pack in new string[]{"Doubler", "Magnet", "Shield", "Rocket", "All-in-one"})
 		{
 			Transform button = Make("boost - " + pack, panel.transform).transform;
@@ -77,32 +74,15 @@ public static partial class Scenes
 		GameObject wallet = Make("Wallet", panel.transform);
 		Label("Coins", wallet.transform);
 		Label("Title", wallet.transform);
-		Hide(ClickButton("Play", panel.transform, ClickType.SkipMagnetGame), anim);
+		PlayClip(ClickButton("Play", panel.transform, ClickType.SkipMagnetGame), panel, OfferClip, Direction.Reverse);
 		
 		Boost_Offer_CTRL offer = Make("Boost Offer", gui).AddComponent<Boost_Offer_CTRL>();
 		offer.boostPanel = panel.transform;
 		offer.WalletPanel = wallet.transform;
 		
 		GameObject open = ClickButton("MagnetGame", g.mainMenuPanel.transform, ClickType.PresentMagnetGame);
-		UIPlayAnimation show = open.AddComponent<UIPlayAnimation>();
-		show.target = anim;
-		show.clipName = OfferClip;
-		show.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
-		UIButtonMessage update = open.AddComponent<UIButtonMessage>();
-		update.target = offer.gameObject;
-		update.functionName = "doUIupdate";
-	}
-	
-	/// <summary>
-	/// A button that plays a popup's clip in reverse and then disables the popup.
-	/// </summary>
-	static void Hide(GameObject button, Animation popup)
-	{
-		UIPlayAnimation hide = button.AddComponent<UIPlayAnimation>();
-		hide.target = popup;
-		hide.clipName = OfferClip;
-		hide.playDirection = AnimationOrTween.Direction.Reverse;
-		hide.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
+		PlayClip(open, panel, OfferClip, Direction.Forward);
+		Message(open, offer.gameObject, "doUIupdate");
 	}
 	
 	/// <summary>
