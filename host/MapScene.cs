@@ -99,12 +99,13 @@ public static partial class Scenes
 	}
 	
 	/// <summary>
-	/// The menu's Missions button, the Missions panel's rows, and the close buttons of the
+	/// The menu's and end-game panel's Missions buttons, the Missions panel's rows, and the close buttons of the
 	/// mission-complete, mission-summary and mastery panels.
 	/// </summary>
 	static void MissionButtons(Transform gui, GUIManager guiManager)
 	{
 		ClickButton("MissionsButton", guiManager.mainMenuPanel.transform, ClickType.Missions);
+		ClickButton("EndMissions", guiManager.endGamePanel.transform, ClickType.Missions);
 		GameObject missions = guiManager.missionsPanel;
 		Anim(missions, "Center Pause Transition");
 		Label("Title", missions.transform);

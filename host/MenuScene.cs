@@ -50,8 +50,8 @@ public static partial class Scenes
 		Store(g, gui);
 		g.statsPanel = Make("Stats", gui, false);
 		g.missionsPanel = Make("Missions", gui, false);
-		g.missionsBackToMainMenuButton = Button("MissionsBack", g.missionsPanel.transform);
-		g.missionsBackToEndGameButton = Button("MissionsBackToEnd", g.missionsPanel.transform);
+		g.missionsBackToMainMenuButton = ClickButton("MissionsBack", g.missionsPanel.transform, ClickType.MainMenuRestart);
+		g.missionsBackToEndGameButton = ClickButton("MissionsBackToEnd", g.missionsPanel.transform, ClickType.EndGame);
 		
 		g.tutorialPanel = Make("Tutorial Panel", gui, false);
 		g.tutorialLabel = Label("Tutorial Label", g.tutorialPanel.transform);

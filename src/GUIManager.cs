@@ -341,9 +341,9 @@ public class GUIManager : MonoBehaviour
 				// Only the back button for the screen the player did not come from is hidden,
 				// which leaves a single way back.
 				if(guiState == GUIState.EndGame)
-					activateObject(missionsBackToEndGameButton, false);
-				else
 					activateObject(missionsBackToMainMenuButton, false);
+				else
+					activateObject(missionsBackToEndGameButton, false);
 				break;
 				
 			

@@ -24,8 +24,9 @@ public class MissionManager : MonoBehaviour
 		{
 			InfiniteRunnerStarterPackUtility.ActiveRecursively(gui.missionsPanel.transform, true);
 			// As GUIManager.showGUI does, only one way back is left: the back button to the
-			// screen the player did not come from is hidden.
-			GameObject back = (lastState == GUIState.EndGame) ? gui.missionsBackToEndGameButton : gui.missionsBackToMainMenuButton;
+			// screen the player did not come from is hidden. The end-game panel stays up under
+			// this screen when the player came from it.
+			GameObject back = gui.endGamePanel.activeSelf ? gui.missionsBackToMainMenuButton : gui.missionsBackToEndGameButton;
 			back.SetActive(false);
 			Map_CTRL.instance.showLVLComplete(gui.missionsPanel.transform, EduCTRL.curMission);
 		}

@@ -123,6 +123,13 @@ public class PickerMapMissionTests : IDisposable
 		Assert.True(Engine.Find("Missions").activeSelf);
 		Assert.Equal("LEVEL 1", Text("Missions/Title"));
 		Assert.Equal("Play 1 run", Text("Missions/MissionText_0"));
+		// From the menu the only way back leads to the menu.
+		Assert.False(Engine.Find("MissionsBackToEnd").activeSelf);
+		TestHost.Run("click MissionsBack", "wait 3");
+		Assert.True(Engine.Find("Main Menu").activeSelf);
+		Assert.False(Engine.Find("Missions").activeSelf);
+		TestHost.Run("click MissionsButton", "tick 2");
+		Assert.True(Engine.Find("Missions").activeSelf);
 		
 		int coins = DataManager.instance.getTotalCoins();
 		TestHost.Run("click Map", "wait 1");
@@ -146,6 +153,14 @@ public class PickerMapMissionTests : IDisposable
 		Assert.Equal("100", Text("MissionSummaryPanel/RewardAmount"));
 		Assert.Equal("3", EduCTRL.Missions["5"]["PROGRESS"]);
 		Assert.Equal(coins + 50 + 100*level + 100 + DataManager.instance.getLevelCoins(), DataManager.instance.getTotalCoins());
+		
+		// From the end-game panel the only way back leads to it.
+		TestHost.Run("click EndMissions", "tick 2");
+		Assert.True(Engine.Find("Missions").activeSelf);
+		Assert.False(Engine.Find("MissionsBack").activeSelf);
+		TestHost.Run("click MissionsBackToEnd", "tick 2");
+		Assert.False(Engine.Find("Missions").activeSelf);
+		Assert.Equal(GUIState.EndGame, GUIManager.instance.guiState);
 		
 		TestHost.Run("click End Game/MainMenu", "wait 2", "click Map", "wait 4");
 		Assert.Equal("Map_MLevel_Done", Sprite("Map_1").spriteName);
