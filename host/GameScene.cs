@@ -117,7 +117,7 @@ public static partial class Scenes
 		lessonData.baseSprite = Make("BaseSprite", lessonData.transform).transform;
 		lessonData.textArea = Label("TextArea", lessonData.transform);
 		lessonData.prompt = Label("Prompt", lessonData.transform);
-		lessonData.basetexture = Make("BaseTexture", lessonData.table.transform);
+		lessonData.basetexture = Make("BaseTexture", lessonData.table.transform, false);
 		lessonData.basetexture.tag = "Cleanup";
 		lessonData.basetexture.AddComponent<UITexture>();
 		lessonData.FXprefabs = new GameObject[]{Effect("Right FX"), Effect("Wrong FX")};

@@ -91,6 +91,12 @@ public class MagnetTests
 		TestHost.Run("click mag_EndGame/Play", "wait 1");
 		Assert.Equal(GUIState.InGame, GUIManager.instance.guiState);
 		Assert.True(PowerUpManager.instance.isPowerUpActive(pack));
+		
+		// The board leaves the run's picture template in place, and the first question is built.
+		TestHost.Run("wait 3");
+		Assert.NotNull(Engine.Find("LessonData/Table/BaseTexture"));
+		Assert.NotEqual("", Engine.Find("LessonData/Prompt").GetComponent<UILabel>().text);
+		Assert.False(TestHost.Logged("Exception"));
 	}
 	
 	[Fact]
