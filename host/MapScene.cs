@@ -99,8 +99,8 @@ public static partial class Scenes
 	}
 	
 	/// <summary>
-	/// The menu's and end-game panel's Missions buttons, the Missions panel's rows, and the close buttons of the
-	/// mission-complete, mission-summary and mastery panels.
+	/// The menu's and end-game panel's Missions buttons, the Missions panel's rows, and the close
+	/// buttons of the mission-complete, mission-summary and mastery panels.
 	/// </summary>
 	static void MissionButtons(Transform gui, GUIManager guiManager)
 	{
