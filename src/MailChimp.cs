@@ -64,6 +64,13 @@ public class MailChimp : MonoBehaviour {
 				if (www.isDone)
 				{
 				   Debug.Log(www.text);
+				   if (!string.IsNullOrEmpty(www.error))
+				   {
+					   // The request failed, so nothing was subscribed: the form keeps its entries.
+					   FeedbackLBL.text = "Could not reach the newsletter. Please try again.";
+					   SubmitBTTN.isEnabled = true;
+					   yield break;
+				   }
 				   isloaded = true;
 				   resetForm(ScrubErrorCode(www.text));
 				} 
@@ -105,7 +112,7 @@ public class MailChimp : MonoBehaviour {
         }
 
         string domainCheck = dotCheckArray[dotCheckArray.Length - 1];
-        if (domainCheck.Length < 2 || domainCheck.Length > 3)
+        if (domainCheck.Length < 2)
         {
           return false;
         }

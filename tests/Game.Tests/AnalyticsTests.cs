@@ -23,7 +23,7 @@ public class AnalyticsTests
 			"LogTimedEvent TEST_EVENT_TIMED_" + platform,
 			"LogTimedEvent TEST_EVENT_TIMED_" + platform + parameters,
 			"EndTimedEvent TEST_EVENT_TIMED_" + platform,
-			"EndTimedEvent TEST_EVENT_TIMED_WITH_PARAMS_" + platform + " {end_key0=end_val0, end_key1=end_val1, end_key2=end_val2}"},
+			"EndTimedEvent TEST_EVENT_TIMED_" + platform + " {end_key0=end_val0, end_key1=end_val1, end_key2=end_val2}"},
 			FlurryAnalytics.Events);
 		
 		// Android's back key arrives as Escape.

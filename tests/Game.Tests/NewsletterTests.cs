@@ -40,7 +40,8 @@ public class NewsletterTests : IClassFixture<MailingListService>
 	static string Feedback { get { return Engine.Find("FeedbackLBL").GetComponent<UILabel>().text; } }
 	static UIButton Submit { get { return Engine.Find("SubmitEmail").GetComponent<UIButton>(); } }
 	static string Value(string input) { return Engine.Find(input).GetComponent<UIInput>().value; }
-	static string NewAddress() { return "ann" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com"; }
+	// A top-level domain of four letters is as valid as one of three.
+	static string NewAddress() { return "ann" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.info"; }
 	
 	[Fact]
 	public void NewAddressIsSubscribedAndTheFormClears()
@@ -76,6 +77,23 @@ public class NewsletterTests : IClassFixture<MailingListService>
 		Assert.Equal(email + " is already subscribed to list Kindergarten Newsletter.", Feedback);
 		Assert.True(Submit.isEnabled);
 		Assert.Equal("", Value("Email"));
+	}
+	
+	[Fact]
+	public void ServiceOutOfReachKeepsTheEntriesAndSaysSo()
+	{
+		StartForm();
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		Engine.WebHosts[ServiceHost] = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		string email = NewAddress();
+		Fill(email);
+		TestHost.Run("click SubmitEmail", "wait 2");
+		
+		Assert.Equal("Could not reach the newsletter. Please try again.", Feedback);
+		Assert.True(Submit.isEnabled);
+		Assert.Equal(email, Value("Email"));
 	}
 	
 	[Theory]
