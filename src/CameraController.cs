@@ -234,13 +234,13 @@ public class CameraController : MonoBehaviour {
 			
 			enabled = false;
 		}else {
-			// The paused span is added back so the shake does not end early. Only shaking or edu
-			// tracking needs LateUpdate again.
+			// The paused span is added back so the shake does not end early. LateUpdate runs again:
+			// it goes on shaking, tracking, gliding or holding the height, and switches itself off
+			// once nothing moves.
 			if (isShaking || playerCamTarget != null) {
 				shakeStartTime += Time.time - pauseTime;
-				
-				enabled = true;
 			}
+			enabled = true;
 		}
 	}
 	

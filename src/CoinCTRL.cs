@@ -81,7 +81,7 @@ public class CoinCTRL : MonoBehaviour {
 		
 		//This is for the When Secondary Coins 
 		int p = DataManager.instance.getSelectedPowerBP();
-		if(p==3){
+		if(p == 3 || p == 4){
 			if(SecondaryShown > -1){
 				myCoin = myCoins[SecondaryShown];
 				Destroy(myCoin);

@@ -156,12 +156,13 @@ public class DogObject : MonoBehaviour {
             if (myPosition < 0) { return; }
 
             
-            Vector3 collectPointMod = PlayerController.instance.transform.position + collectPoints[myPosition];
-            collectPointMod.y = collectPoints[myPosition].y;
-            collectPointMod = doExtraCheck(collectPointMod, collectPoints[myPosition]);
-
             // Dogs past the ten fixed line slots all gather at one point behind the player.
-            if (myPosition >= collectPoints.Length) { collectPointMod = PlayerController.instance.transform.position + collectPoint; }
+            Vector3 collectPointMod = PlayerController.instance.transform.position + collectPoint;
+            if (myPosition < collectPoints.Length) {
+                collectPointMod = PlayerController.instance.transform.position + collectPoints[myPosition];
+                collectPointMod.y = collectPoints[myPosition].y;
+                collectPointMod = doExtraCheck(collectPointMod, collectPoints[myPosition]);
+            }
 
             if(stoppingFollow) { collectPointMod.z -= 5; }
 

@@ -1655,11 +1655,11 @@ public class EduCTRL : MonoBehaviour
 			{
 				AMT = VALUE;
 				int tmpint = 0;
-				if(!int.TryParse(T.Value["PROGRESS"], out tmpint))
+				if(int.TryParse(T.Value["PROGRESS"], out tmpint))
 				{
 					AMT += tmpint;
 				}
-				// PROGRESS is only raised, never lowered, by this call.
+				// This run's progress adds up, and is only raised, never lowered, by this call.
 				if(AMT > tmpint)
 				{
 					T.Value["PROGRESS"] = ""+AMT;

@@ -33,6 +33,7 @@ public class PlayerAnimation : MonoBehaviour {
 	private bool cancelCoRoutine = false;
 
 	private string PauseHoldAnim = string.Empty;
+	private Dictionary<string, float> heldSpeeds = new Dictionary<string, float>();
 
 	public static PlayerAnimation instance;
 
@@ -329,13 +330,15 @@ public class PlayerAnimation : MonoBehaviour {
 		if(dead)
 			return;
 
-		// Speed is restored to 1, not to any earlier value, so run speed set by setRunSpeed is
-		// lost after a pause.
+		// Each clip's speed is held while paused and given back on resume, so the idle speed and
+		// the run speed set by setRunSpeed survive a pause.
 		float animationSpeed = (paused) ? 0f : 1f;
 
 		// Setting animation speed
 		foreach(AnimationState animationState in thisAnimation){
-			animationState.speed = animationSpeed;
+			if(paused)
+				heldSpeeds[animationState.name] = animationState.speed;
+			animationState.speed = (paused || !heldSpeeds.ContainsKey(animationState.name)) ? animationSpeed : heldSpeeds[animationState.name];
 		}
 
 		if(paused){

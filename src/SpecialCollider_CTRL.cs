@@ -38,7 +38,6 @@ public class SpecialCollider_CTRL : MonoBehaviour
 		if(parentFollow.gameObject.activeInHierarchy != curActiveState)
 		{
 			curActiveState = parentFollow.gameObject.activeInHierarchy;
-			gameObject.SetActive(curActiveState);
 			collider.enabled = curActiveState;
 		}
 		
@@ -50,7 +49,8 @@ public class SpecialCollider_CTRL : MonoBehaviour
 		}
 		else
 		{
-			// Reattached while inactive so it stays grouped with its parent.
+			// Reattached while inactive so it stays grouped with its parent and goes inactive and
+			// active again with it.
 			myTrans.parent = parentFollow;
 		}
 	}

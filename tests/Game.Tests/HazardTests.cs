@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,16 @@ public class HazardTests
 		coins.GetComponent<CoinCTRL>().ShowProperCoin(true);
 		TestHost.Run("wait 2");
 		Assert.Empty(coins.GetComponentsInChildren<CoinObject>());
+		
+		// The all-in-one pack shows a second row, and clearing the group takes both rows.
+		PlayerPrefs.SetInt("SelectedPowerBP", (int)PowerUpTypes.All);
+		CoinCTRL group = Place("Coins", 60).GetComponent<CoinCTRL>();
+		group.ShowProperCoin(true);
+		GameObject[] shown = group.myCoins.Where(row => row.activeSelf).ToArray();
+		Assert.Equal(2, shown.Length);
+		group.KillCurrentCoins(true);
+		TestHost.Run("tick");
+		Assert.All(shown, row => Assert.True(row == null));
 	}
 	
 	[Fact]
@@ -66,6 +77,15 @@ public class HazardTests
 		TestHost.Run("wait 1");
 		Assert.True(TestHost.Logged("1: JUMPFIRETRUCK"));
 		Assert.False(truck.transform.Find("Sign").collider.enabled);
+		
+		// A truck switched off and on again, as a reused piece is, still counts the jump over it.
+		truck = Place("Fire Truck", 30);
+		TestHost.Run("tick 2");
+		truck.SetActive(false);
+		TestHost.Run("tick 2");
+		truck.SetActive(true);
+		TestHost.Run("wait 3");
+		Assert.Equal(2, Engine.Log.Count(line => line.Contains("1: JUMPFIRETRUCK")));
 	}
 	
 	[Fact]

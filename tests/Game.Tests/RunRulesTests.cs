@@ -40,6 +40,21 @@ public class RunRulesTests
 	}
 	
 	[Fact]
+	public void EachEventOfOneRunAddsToItsMission()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10");
+		
+		// Level 11 asks for two pots of gold; two in one run complete that mission.
+		EduCTRL.curMission = 11;
+		EduCTRL.startNewRun();
+		EduCTRL.AddMissionValue("POTOFGOLD", 1);
+		EduCTRL.AddMissionValue("POTOFGOLD", 1);
+		EduCTRL.endNewRun(false);
+		Assert.Equal("2", EduCTRL.Missions["40"]["PROGRESS"]);
+	}
+	
+	[Fact]
 	public void MasteringALevelShowsThePanelAndPays()
 	{
 		TestHost.Start();

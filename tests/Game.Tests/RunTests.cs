@@ -123,4 +123,20 @@ public class RunTests
 		Assert.True(zone.position.z < z - 5);
 		Assert.False(Engine.Find("Pause Menu").activeSelf);
 	}
+	
+	[Fact]
+	public void CameraHoldingItsHeightGoesOnAfterAPauseInTheSprint()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10");
+		CameraController.instance.steadyHeight = true;
+		TestHost.Run("click PlayFUE");
+		for(int question = 0; question < 5; question++)
+			Answer(true);
+		for(int frame = 0; frame < 600 && EduCTRL.instance.inEduSection; frame++)
+			TestHost.Run("tick");
+		
+		TestHost.Run("wait 1", "click Pause", "tick 2", "click Resume", "tick 2");
+		Assert.True(CameraController.instance.enabled);
+	}
 }
