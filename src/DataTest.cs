@@ -45,9 +45,8 @@ public class DataTest : MonoBehaviour {
 			displayQuestion();
 		}
 		lessonId = GUI.TextField(new Rect(105, Screen.height-50, 150f, 50f), lessonId);
-		// Int32.Parse throws on an empty or non-numeric field, so clearing the level box raises an
-		// exception each GUI pass.
-		level = Int32.Parse(GUI.TextField(new Rect(260, Screen.height-50, 50f, 50f), string.Empty+level));
+		// An empty or non-numeric level box reads as level 0.
+		Int32.TryParse(GUI.TextField(new Rect(260, Screen.height-50, 50f, 50f), string.Empty+level), out level);
 		if(GUI.Button(new Rect(Screen.width-130, Screen.height-50, 100f, 50f), "Next")) {
 			round ++;
 			// Cycles round through the lesson's questions.
@@ -222,6 +221,8 @@ public class DataTest : MonoBehaviour {
 			}
         } else {
             imageSpace.gameObject.SetActive(true);
+            imageSpace.transform.localScale = new Vector3(1f, 1f, .01f);
+            imageSpace.transform.localPosition = new Vector3(0f, imageSpace.transform.localPosition.y, imageSpace.transform.localPosition.z);
             imageSpace.renderer.material.mainTexture = getAsset(answerCode[0]);
             label.text = string.Empty;
         }
@@ -266,6 +267,8 @@ public class DataTest : MonoBehaviour {
                 } else {
 
                     imageSpace.gameObject.SetActive(true);
+                    imageSpace.transform.localScale = new Vector3(1f, 1f, .01f);
+                    imageSpace.transform.localPosition = new Vector3(0f, imageSpace.transform.localPosition.y, imageSpace.transform.localPosition.z);
                     imageSpace.renderer.material.mainTexture = getAsset(answerCode[0]);
                     label.text = string.Empty;
                 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -41,6 +42,27 @@ public class LessonTests
 		TestHost.Run("tick 10");
 		Assert.Equal("Reading01", UnityEngine.Application.loadedLevelName);
 		AssertEveryLessonGivesQuestions(ELAGameContent.getLesson);
+	}
+	
+	/// <summary>
+	/// The dataTest screen draws a single answer or distractor image at full size in the middle
+	/// of its animal, also after a question that showed several copies there.
+	/// </summary>
+	[Fact]
+	public void DataTestDrawsASingleImageFullSizeAfterCopies()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10", "scene dataTest", "tick 3", "type K.CC.1 K.OA.4", "gui NewLesson");
+		Assert.True(Engine.Find("Dog0/Image_layer").transform.localScale.x < 1);
+		Assert.True(Engine.Find("Dog1/Image_layer").transform.localScale.x < 1);
+		
+		TestHost.Run("type K.OA.4 K.MD.2", "gui NewLesson");
+		foreach(string dog in new[]{"Dog0", "Dog1"})
+		{
+			Transform image = Engine.Find(dog + "/Image_layer").transform;
+			Assert.Equal(1f, image.localScale.x);
+			Assert.Equal(0f, image.localPosition.x);
+		}
 	}
 	
 	[Fact]
