@@ -279,9 +279,11 @@ public class ELAGameContent
         }
         Dictionary<string, string> contentParams = getLessonContent(lessonId, level);
         int spoilNum = 3;
-        // If SPOILQTY does not parse, TryParse writes 0 and the default of 3 is lost, so an empty
-        // SPOILQTY gives no distractors.
-        int.TryParse(contentParams["SPOILQTY"], out spoilNum);
+        // An empty or non-numeric SPOILQTY keeps the default of 3 distractors.
+        if (!int.TryParse(contentParams["SPOILQTY"], out spoilNum))
+        {
+            spoilNum = 3;
+        }
         // The "def" list has a fixed layout: [0] distractor count, [1] unused here, [2] a letter
         // or word sound set later, [3] a picture id for showblank, [4] PREVIEW. Other code indexes
         // it by position.
@@ -562,10 +564,9 @@ public class ELAGameContent
                             for (int l1 = 0; l1 < spoilNum; l1++) {
 								workList[l1] = "text:"+workList[l1].Substring(5).ToUpper();
 							}
-							// answer still has its "text:" prefix at this point, so the id is
-							// built as "KELA_uctext:X" and getAssetInfo falls back to row "0"
-							// unless such an id exists.
-							D = getAssetInfo("KELA_uc" + answer);
+							// The id is built from the letter after answer's "text:" prefix,
+							// e.g. "KELA_ucX".
+							D = getAssetInfo("KELA_uc" + answer.Substring(5));
                             break;
 
                         case "part1":
@@ -1339,8 +1340,9 @@ public class ELAGameContent
                 }
             }
             // This caps the spoiler count at the pool size, so a small pool yields fewer
-            // distractors instead of failing.
+            // distractors instead of failing; "def"[0] follows the cap.
             spoilNum = Mathf.Min(spoilNum, assetKeys.Count);
+            Q.data["def"][0] = "" + spoilNum;
             workList = new List<string>();
             // workList is seeded with the answer as stored, which can carry "text:", while
             // spoilers are added as raw TEXT. The duplicate check compares spoiler to spoiler.
@@ -1453,7 +1455,7 @@ public class ELAGameContent
             {
                 // Lowers the count after a break, so LogQuestion only reads distractor keys that
                 // were written.
-                Q.data["def"][0] = "" + (spoilIdx - 1);
+                Q.data["def"][0] = "" + spoilIdx;
             }
         }
 

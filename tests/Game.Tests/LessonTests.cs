@@ -45,6 +45,39 @@ public class LessonTests
 	}
 	
 	/// <summary>
+	/// The lesson row's SPOILQTY, set to spoilQty, then one question: its count of distractors
+	/// ("def" 0) is the number it holds.
+	/// </summary>
+	static int DistractorsHeld(string lessonId, int level, string spoilQty)
+	{
+		ELAGameContent.getLessonContent(lessonId, level)["SPOILQTY"] = spoilQty;
+		Question q = ELAGameContent.getQuestion(lessonId, level);
+		int held = q.data.Keys.Count(key => key.StartsWith("distractor"));
+		Assert.Equal("" + held, q.data["def"][0]);
+		return held;
+	}
+	
+	[Fact]
+	public void ReadingQuestionsHoldTheDistractorsTheyCount()
+	{
+		TestHost.Start("reading");
+		TestHost.Run("tick 10");
+		try
+		{
+			// An empty SPOILQTY gives three; otherwise no more than the spoiler pool offers: four
+			// other vowels less the one of the swapped word, three marks less the sentence's own.
+			Assert.Equal(3, DistractorsHeld("RF.K.3c", 1, ""));
+			Assert.Equal(3, DistractorsHeld("RF.K.2e", 2, "4"));
+			Assert.Equal(2, DistractorsHeld("L.K.2a", 2, "3"));
+		}
+		finally
+		{
+			// The next lesson reads the content table afresh.
+			ELAGameContent.ReadingContent = null;
+		}
+	}
+	
+	/// <summary>
 	/// The dataTest screen draws a single answer or distractor image at full size in the middle
 	/// of its animal, also after a question that showed several copies there.
 	/// </summary>
