@@ -464,8 +464,9 @@ public class MathGameContent
 			if (c == l_min) {
 				d = 0;
 			}
-			// At the top of the range the blank goes last, so no number above l_mod-1 is shown.
-			if (c >= (l_mod-1) ) {
+			// At the top of the range, or one below it where the blank would go first, the blank
+			// goes last, so no number above l_mod-1 is shown.
+			if (c >= (l_mod-1) || (d == 0 && c == l_mod-2)) {
 				d = 2;
 			}
 			
@@ -854,7 +855,7 @@ public class MathGameContent
 						if (c > 5) {
 							t.Add((c-5) + ":" + l);
 						}
-						t.Add("space:1");
+						t.Add("tab:1");
 						if (g > 5) {
 							t.Add((g-5) + ":" + s);
 						}
@@ -1820,7 +1821,7 @@ public class MathGameContent
 						// different shape in the right colour, so only both together identify a
 						// target.
 						if (UnityEngine.Random.Range(0,2) == 0 ) {
-							s = "#" + tColorRGB[Valuestore[UnityEngine.Random.Range(1,4)]] + ":"+assetInfo["ASSET ID"];	// get color
+							s = "#" + tColorRGB[Valuestore[UnityEngine.Random.Range(1,4)]] + ":"+aLd(assetInfo["ASSET ID"]);	// get color
 							t.Add(s);
 						} else {
 							
@@ -2096,10 +2097,11 @@ public class MathGameContent
 						
 						value = getAssetById(ql[ref4])["VALUE"];
 						
-						// Skips shapes whose count matches the answer. def[0] is then set to
-						// however many are left.
-						if(value.IndexOf("," + s) == -1) {
+						// Skips shapes whose count matches the answer or a count already offered.
+						// def[0] is then set to however many are left.
+						if(value.IndexOf("," + s) == -1 && !choices.Contains(value.Substring(value.LastIndexOf(",") + 1))) {
 							parts = value.Split(new char[]{","[0]});
+							choices.Add(parts[parts.Length - 1]);
 							q.data.Add("distractor"+l_min,new List<string>(new string[]{"text:" + parts[parts.Length - 1]}));
 							l_min++;
 						}
@@ -2235,9 +2237,8 @@ public class MathGameContent
 				case 4://3-12
 					q.data.Add("prompt",new List<string>(new string[]{getOST("KG_G_3_" + level)})); 
 					// Fixed sets separated by "|". In each set field 0 is the displayed shape,
-					// field 1 is the answer, and the rest are distractors. Some fields have a
-					// leading space.
-					s = "KG_shape_diamond,KG_shape_lg3_triangle,KG_shape_lg_circle, KG_shape_lg1_triangle,KG_shape_lg4_triangle|KG_shape_diamond,KG_shape_pgram,KG_shape_lg4_triangle, KG_shape_md1_triangle,KG_shape_pentagon|KG_shape_hexagon,KG_shape_md1_triangle,KG_shape_md3_triangle,KG_shape_md_circle,KG_shape_mdvt_rect|KG_shape_hexagon,KG_shape_sm1_triangle,KG_shape_star,KG_shape_xl_square,KG_shape_pentagon|KG_shape_lg_square,KG_shape_lghz_rect,KG_shape_md_circle,KG_shape_pgram,KG_shape_md3_triangle|KG_shape_lg_square,KG_shape_lg2_triangle,KG_shape_hexagon,KG_shape_md3_triangle,KG_shape_xl1_triangle|KG_shape_lg_square,KG_shape_lg4_triangle,KG_shape_sm_circle,KG_shape_xlhz_rect,KG_shape_sm4_triangle|KG_shape_lg2_triangle,KG_shape_md2_triangle,KG_shape_pgram,KG_shape_smhz_rect,KG_shape_diamond|KG_shape_lghz_rect,KG_shape_sm_square,KG_shape_star,KG_shape_md4_triangle,KG_shape_pentagon|KG_shape_lgvt_rect,KG_shape_lg4_triangle,KG_shape_lg3_triangle,KG_shape_xl_circle,KG_shape_sm1_triangle|KG_shape_xl1_triangle,KG_shape_sm1_triangle,KG_shape_sm2_triangle,KG_shape_smvt_rect,KG_shape_star|KG_shape_xlvt_rect,KG_shape_md2_triangle,KG_shape_md3_triangle,KG_shape_md4_triangle,KG_shape_sm_circle|KG_shape_mdvt_rect,KG_shape_sm2_triangle,KG_shape_sm3_triangle,KG_shape_hexagon,KG_shape_diamond|KG_shape_xlvt_rect,KG_shape_smhz_rect,KG_shape_sm1_triangle,KG_shape_md_circle,KG_shape_pgram"; 
+					// field 1 is the answer, and the rest are distractors.
+					s = "KG_shape_diamond,KG_shape_lg3_triangle,KG_shape_lg_circle,KG_shape_lg1_triangle,KG_shape_lg4_triangle|KG_shape_diamond,KG_shape_pgram,KG_shape_lg4_triangle,KG_shape_md1_triangle,KG_shape_pentagon|KG_shape_hexagon,KG_shape_md1_triangle,KG_shape_md3_triangle,KG_shape_md_circle,KG_shape_mdvt_rect|KG_shape_hexagon,KG_shape_sm1_triangle,KG_shape_star,KG_shape_xl_square,KG_shape_pentagon|KG_shape_lg_square,KG_shape_lghz_rect,KG_shape_md_circle,KG_shape_pgram,KG_shape_md3_triangle|KG_shape_lg_square,KG_shape_lg2_triangle,KG_shape_hexagon,KG_shape_md3_triangle,KG_shape_xl1_triangle|KG_shape_lg_square,KG_shape_lg4_triangle,KG_shape_sm_circle,KG_shape_xlhz_rect,KG_shape_sm4_triangle|KG_shape_lg2_triangle,KG_shape_md2_triangle,KG_shape_pgram,KG_shape_smhz_rect,KG_shape_diamond|KG_shape_lghz_rect,KG_shape_sm_square,KG_shape_star,KG_shape_md4_triangle,KG_shape_pentagon|KG_shape_lgvt_rect,KG_shape_lg4_triangle,KG_shape_lg3_triangle,KG_shape_xl_circle,KG_shape_sm1_triangle|KG_shape_xl1_triangle,KG_shape_sm1_triangle,KG_shape_sm2_triangle,KG_shape_smvt_rect,KG_shape_star|KG_shape_xlvt_rect,KG_shape_md2_triangle,KG_shape_md3_triangle,KG_shape_md4_triangle,KG_shape_sm_circle|KG_shape_mdvt_rect,KG_shape_sm2_triangle,KG_shape_sm3_triangle,KG_shape_hexagon,KG_shape_diamond|KG_shape_xlvt_rect,KG_shape_smhz_rect,KG_shape_sm1_triangle,KG_shape_md_circle,KG_shape_pgram"; 
 					
 					parts = s.Split(new char[]{"|"[0]});
 					subParts = parts[UnityEngine.Random.Range(0,parts.Length)].Split(new char[]{","[0]});
