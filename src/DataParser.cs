@@ -32,8 +32,8 @@ public class DataParser {
 	public static Dictionary<string,Dictionary<string,string>> parseDict(string strRead, string delimiter){
 		
 		//clean string of excess double qoutes and new lines in table data
-		strRead = strRead.Replace("\"", string.Empty);
 		strRead = strRead.Replace("\\\"", string.Empty);
+		strRead = strRead.Replace("\"", string.Empty);
 		// Carriage returns are dropped so CRLF files split cleanly on '\n'.
 		strRead = strRead.Replace("\r", string.Empty);
 		
