@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -41,6 +42,60 @@ public class LessonTests
 		TestHost.Run("tick 10");
 		Assert.Equal("Reading01", UnityEngine.Application.loadedLevelName);
 		AssertEveryLessonGivesQuestions(ELAGameContent.getLesson);
+	}
+	
+	/// <summary>
+	/// The lesson row's SPOILQTY, set to spoilQty, then one question: its count of distractors
+	/// ("def" 0) is the number it holds.
+	/// </summary>
+	static int DistractorsHeld(string lessonId, int level, string spoilQty)
+	{
+		ELAGameContent.getLessonContent(lessonId, level)["SPOILQTY"] = spoilQty;
+		Question q = ELAGameContent.getQuestion(lessonId, level);
+		int held = q.data.Keys.Count(key => key.StartsWith("distractor"));
+		Assert.Equal("" + held, q.data["def"][0]);
+		return held;
+	}
+	
+	[Fact]
+	public void ReadingQuestionsHoldTheDistractorsTheyCount()
+	{
+		TestHost.Start("reading");
+		TestHost.Run("tick 10");
+		try
+		{
+			// An empty SPOILQTY gives three; otherwise no more than the spoiler pool offers: four
+			// other vowels less the one of the swapped word, three marks less the sentence's own.
+			Assert.Equal(3, DistractorsHeld("RF.K.3c", 1, ""));
+			Assert.Equal(3, DistractorsHeld("RF.K.2e", 2, "4"));
+			Assert.Equal(2, DistractorsHeld("L.K.2a", 2, "3"));
+		}
+		finally
+		{
+			// The next lesson reads the content table afresh.
+			ELAGameContent.ReadingContent = null;
+		}
+	}
+	
+	/// <summary>
+	/// The dataTest screen draws a single answer or distractor image at full size in the middle
+	/// of its animal, also after a question that showed several copies there.
+	/// </summary>
+	[Fact]
+	public void DataTestDrawsASingleImageFullSizeAfterCopies()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10", "scene dataTest", "tick 3", "type K.CC.1 K.OA.4", "gui NewLesson");
+		Assert.True(Engine.Find("Dog0/Image_layer").transform.localScale.x < 1);
+		Assert.True(Engine.Find("Dog1/Image_layer").transform.localScale.x < 1);
+		
+		TestHost.Run("type K.OA.4 K.MD.2", "gui NewLesson");
+		foreach(string dog in new[]{"Dog0", "Dog1"})
+		{
+			Transform image = Engine.Find(dog + "/Image_layer").transform;
+			Assert.Equal(1f, image.localScale.x);
+			Assert.Equal(0f, image.localPosition.x);
+		}
 	}
 	
 	[Fact]
