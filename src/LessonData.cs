@@ -186,17 +186,23 @@ public class LessonData : MonoBehaviour {
 				}
 				
 				// levelOffset 0 reads from the math asset folder. Any other value reads from the
-				// reading folder, where the name's first six characters are upper-cased.
+				// reading folder, where the name's first six characters are upper-cased. On Android the
+				// streaming assets sit inside the package and are read through a jar path.
 				if (StaticVersion.levelOffset == 0)
 					{
 						path = "file:///" + Application.streamingAssetsPath + "/Assets/" + name + ".png";
-						// if ANDROID 
-						path = "jar:file://" + Application.dataPath + "!/assets/Assets/" + name + ".png";
+						if (Application.platform == RuntimePlatform.Android)
+						{
+							path = "jar:file://" + Application.dataPath + "!/assets/Assets/" + name + ".png";
+						}
 					}
 					else
 					{
 						path = "file:///" + Application.streamingAssetsPath + "/ReadingAssets/" + upCaseString(name) + ".png";
-						path = "jar:file://" + Application.dataPath + "!/assets/ReadingAssets/" + upCaseString(name) + ".png";
+						if (Application.platform == RuntimePlatform.Android)
+						{
+							path = "jar:file://" + Application.dataPath + "!/assets/ReadingAssets/" + upCaseString(name) + ".png";
+						}
 					}
 			
 					WWW www = new WWW(path);
