@@ -210,7 +210,8 @@ public class LessonData : MonoBehaviour {
 
 					// On success the image is copied into a new mipmapped ARGB32 texture with
 					// trilinear filtering. On failure the path is logged and saved to the
-					// missing-PNG list, and the placeholder stays in the cache.
+					// missing-PNG list, and the placeholder stays in the cache; a combined name
+					// then loads and combines no more parts and keeps its placeholder.
 					if (string.IsNullOrEmpty(www.error))
 					{
 						Texture2D tText = new Texture2D(www.texture.width, www.texture.height, TextureFormat.ARGB32, true);
@@ -231,6 +232,7 @@ public class LessonData : MonoBehaviour {
 					}else {
 						UnityEngine.Debug.Log("getAssetStr: FAIL: "+path+"\n"+www.error);
 						writeMissingPNG(path);
+						altInfo = new string[]{oName};
 					}//texture is Texture2D
 					residx++;
 					// Each remaining part is loaded in turn. A part that holds '#' is a tint

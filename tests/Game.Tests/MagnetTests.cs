@@ -219,6 +219,22 @@ public class MagnetTests
 	}
 	
 	[Fact]
+	public void ImageOfTwoMissingFilesKeepsItsPlaceholderAndTheBoardStillOpens()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10");
+		// A picture drawn from a base and an overlay, neither of which is among the images.
+		LessonData.getAssetStrCoroutine("KG_model_square|KG_model_circle");
+		TestHost.Run("tick 5");
+		Assert.Equal(0, LessonData.pendingAssets);
+		Assert.True(LessonData.TempAssetTextures.ContainsKey("KG_model_square|KG_model_circle"));
+		
+		TestHost.Run("click MagnetGame", "click PlayBoard", "wait 3");
+		Assert.NotEqual("", Engine.Find("mag_prompt").GetComponent<UILabel>().text);
+		Assert.False(TestHost.Logged("Exception"));
+	}
+	
+	[Fact]
 	public void MagnetPanelsSkipStartsTheRun()
 	{
 		TestHost.Start();
