@@ -1385,11 +1385,12 @@ public class LessonData : MonoBehaviour {
 
     public void displayMagnetBoard()
 	{
-        // Score resets and the fade-in runs only on the first question. Later rounds redraw
-        // without a transition.
+        // Score and reward stage reset and the fade-in runs only on the first question. Later
+        // rounds redraw without a transition.
         if (round == 0) {
             AudioManager.stopSound();
             mag_Score = 0;
+            rewardRound = 0;
 
             StartCoroutine(fadeUp());
 

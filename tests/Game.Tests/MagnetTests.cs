@@ -234,6 +234,29 @@ public class MagnetTests
 		Assert.False(TestHost.Logged("Exception"));
 	}
 	
+	static Texture RewardTexture()
+	{
+		Transform reward = LessonData._instance.mag_RewardBuildPanel.transform.Cast<Transform>().First(t => t.renderer != null);
+		return reward.renderer.material.mainTexture;
+	}
+	
+	[Fact]
+	public void SecondBoardBuildsItsRewardFromTheFirstStageAgain()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10", "click MagnetGame", "click PlayBoard", "wait 3");
+		Place(Answers()[0]);
+		TestHost.Run("click Lever");
+		Texture firstStage = RewardTexture();
+		TestHost.Run("wait 3", "click MagnetQuit", "wait 4");
+		
+		// The lost game's OpenBoost leads to the magnet panel and a new board.
+		TestHost.Run("click OpenBoost", "wait 1", "click PlayBoard", "wait 3");
+		Place(Answers()[0]);
+		TestHost.Run("click Lever");
+		Assert.Equal(firstStage, RewardTexture());
+	}
+	
 	[Fact]
 	public void MagnetPanelsSkipStartsTheRun()
 	{
