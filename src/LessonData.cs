@@ -2072,7 +2072,7 @@ public class LessonData : MonoBehaviour {
     }
 
     public static void DroppedMagnet(Transform who) {
-        _instance.StartCoroutine(_instance.Dropped(who));
+        _instance.StartCoroutine("Dropped", who);
     }
 
     public IEnumerator Dropped(Transform who) {

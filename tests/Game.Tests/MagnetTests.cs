@@ -258,6 +258,17 @@ public class MagnetTests
 	}
 	
 	[Fact]
+	public void PickingUpAMagnetStopsThePulseOfTheOneJustDropped()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10", "click MagnetGame", "click PlayBoard", "wait 3");
+		GameObject first = Magnets()[0];
+		Vector3 scale = first.transform.localScale;
+		Place(new string[]{first.name, Magnets()[1].name});
+		Assert.Equal(scale, first.transform.localScale);
+	}
+	
+	[Fact]
 	public void MagnetPanelsSkipStartsTheRun()
 	{
 		TestHost.Start();
