@@ -2085,7 +2085,9 @@ public class LessonData : MonoBehaviour {
         // A drag of under 15 units counts as a tap and sends the magnet to the other area: from
         // the board to the reservoir, or from the reservoir to the board.
         if (Vector3.Distance(pickedUpPoint, who.localPosition) < 15) {
-            if (mag_dropContainer.collider.bounds.Contains(pickedUpPoint)) {
+            tPos = who.parent.TransformPoint(pickedUpPoint);
+            tPos.z = mag_dropContainer.collider.bounds.center.z;
+            if (mag_dropContainer.collider.bounds.Contains(tPos)) {
 
                 //Make sure not on top of another one
                 tPos = findOpenSpot(mag_reservoir.transform.position);
@@ -2200,7 +2202,7 @@ public class LessonData : MonoBehaviour {
         // A drop outside both areas returns the magnet to where it was picked up and restores its
         // entry in the matching list.
         if (!goodDrop) {
-            tPos = pickedUpPoint;
+            tPos = who.parent.TransformPoint(pickedUpPoint);
             badMove = true;
             tPos.z = mag_dropContainer.collider.bounds.center.z;
             if (mag_dropContainer.collider.bounds.Contains(tPos)) {
