@@ -2216,7 +2216,7 @@ public class LessonData : MonoBehaviour {
                         int numValue = int.Parse(number.Substring(7));
                         Vector3 destPos = baseNumberDragPosition + new Vector3((numValue - 1) % 5 * 95, (numValue > 5) ? -95 : 0, 0);
                         mag_reservedItems.Add(number);
-                        tNum.transform.position = destPos;
+                        tNum.transform.localPosition = destPos;
                     }
                     mag_placedItems.Clear();
                 }
