@@ -205,10 +205,11 @@ public class Map_CTRL : MonoBehaviour
 
 		for(i=0; i<AllMapSprites.Length; i++)
 		{	
-			// The last 15 sprites are not level icons on this map and stay hidden.
+			// The last 15 sprites are not level icons on this map and stay hidden, without a wait.
 			if(i>=AllMapSprites.Length-15)
 			{
 				AllMapSprites[i].gameObject.SetActive(false);
+				mastery = -1;
 			}else{
 				float percent = EduCTRL.MissionComplete(i+1);
 				
