@@ -186,17 +186,23 @@ public class LessonData : MonoBehaviour {
 				}
 				
 				// levelOffset 0 reads from the math asset folder. Any other value reads from the
-				// reading folder, where the name's first six characters are upper-cased.
+				// reading folder, where the name's first six characters are upper-cased. On Android the
+				// streaming assets sit inside the package and are read through a jar path.
 				if (StaticVersion.levelOffset == 0)
 					{
 						path = "file:///" + Application.streamingAssetsPath + "/Assets/" + name + ".png";
-						// if ANDROID 
-						path = "jar:file://" + Application.dataPath + "!/assets/Assets/" + name + ".png";
+						if (Application.platform == RuntimePlatform.Android)
+						{
+							path = "jar:file://" + Application.dataPath + "!/assets/Assets/" + name + ".png";
+						}
 					}
 					else
 					{
 						path = "file:///" + Application.streamingAssetsPath + "/ReadingAssets/" + upCaseString(name) + ".png";
-						path = "jar:file://" + Application.dataPath + "!/assets/ReadingAssets/" + upCaseString(name) + ".png";
+						if (Application.platform == RuntimePlatform.Android)
+						{
+							path = "jar:file://" + Application.dataPath + "!/assets/ReadingAssets/" + upCaseString(name) + ".png";
+						}
 					}
 			
 					WWW www = new WWW(path);
@@ -204,7 +210,8 @@ public class LessonData : MonoBehaviour {
 
 					// On success the image is copied into a new mipmapped ARGB32 texture with
 					// trilinear filtering. On failure the path is logged and saved to the
-					// missing-PNG list, and the placeholder stays in the cache.
+					// missing-PNG list, and the placeholder stays in the cache; a combined name
+					// then loads and combines no more parts and keeps its placeholder.
 					if (string.IsNullOrEmpty(www.error))
 					{
 						Texture2D tText = new Texture2D(www.texture.width, www.texture.height, TextureFormat.ARGB32, true);
@@ -225,6 +232,7 @@ public class LessonData : MonoBehaviour {
 					}else {
 						UnityEngine.Debug.Log("getAssetStr: FAIL: "+path+"\n"+www.error);
 						writeMissingPNG(path);
+						altInfo = new string[]{oName};
 					}//texture is Texture2D
 					residx++;
 					// Each remaining part is loaded in turn. A part that holds '#' is a tint
@@ -1377,11 +1385,12 @@ public class LessonData : MonoBehaviour {
 
     public void displayMagnetBoard()
 	{
-        // Score resets and the fade-in runs only on the first question. Later rounds redraw
-        // without a transition.
+        // Score and reward stage reset and the fade-in runs only on the first question. Later
+        // rounds redraw without a transition.
         if (round == 0) {
             AudioManager.stopSound();
             mag_Score = 0;
+            rewardRound = 0;
 
             StartCoroutine(fadeUp());
 
@@ -2063,7 +2072,7 @@ public class LessonData : MonoBehaviour {
     }
 
     public static void DroppedMagnet(Transform who) {
-        _instance.StartCoroutine(_instance.Dropped(who));
+        _instance.StartCoroutine("Dropped", who);
     }
 
     public IEnumerator Dropped(Transform who) {
@@ -2076,7 +2085,9 @@ public class LessonData : MonoBehaviour {
         // A drag of under 15 units counts as a tap and sends the magnet to the other area: from
         // the board to the reservoir, or from the reservoir to the board.
         if (Vector3.Distance(pickedUpPoint, who.localPosition) < 15) {
-            if (mag_dropContainer.collider.bounds.Contains(pickedUpPoint)) {
+            tPos = who.parent.TransformPoint(pickedUpPoint);
+            tPos.z = mag_dropContainer.collider.bounds.center.z;
+            if (mag_dropContainer.collider.bounds.Contains(tPos)) {
 
                 //Make sure not on top of another one
                 tPos = findOpenSpot(mag_reservoir.transform.position);
@@ -2191,7 +2202,7 @@ public class LessonData : MonoBehaviour {
         // A drop outside both areas returns the magnet to where it was picked up and restores its
         // entry in the matching list.
         if (!goodDrop) {
-            tPos = pickedUpPoint;
+            tPos = who.parent.TransformPoint(pickedUpPoint);
             badMove = true;
             tPos.z = mag_dropContainer.collider.bounds.center.z;
             if (mag_dropContainer.collider.bounds.Contains(tPos)) {
@@ -2205,7 +2216,7 @@ public class LessonData : MonoBehaviour {
                         int numValue = int.Parse(number.Substring(7));
                         Vector3 destPos = baseNumberDragPosition + new Vector3((numValue - 1) % 5 * 95, (numValue > 5) ? -95 : 0, 0);
                         mag_reservedItems.Add(number);
-                        tNum.transform.position = destPos;
+                        tNum.transform.localPosition = destPos;
                     }
                     mag_placedItems.Clear();
                 }

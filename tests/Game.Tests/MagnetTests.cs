@@ -219,6 +219,56 @@ public class MagnetTests
 	}
 	
 	[Fact]
+	public void ImageOfTwoMissingFilesKeepsItsPlaceholderAndTheBoardStillOpens()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10");
+		// A picture drawn from a base and an overlay, neither of which is among the images.
+		LessonData.getAssetStrCoroutine("KG_model_square|KG_model_circle");
+		TestHost.Run("tick 5");
+		Assert.Equal(0, LessonData.pendingAssets);
+		Assert.True(LessonData.TempAssetTextures.ContainsKey("KG_model_square|KG_model_circle"));
+		
+		TestHost.Run("click MagnetGame", "click PlayBoard", "wait 3");
+		Assert.NotEqual("", Engine.Find("mag_prompt").GetComponent<UILabel>().text);
+		Assert.False(TestHost.Logged("Exception"));
+	}
+	
+	static Texture RewardTexture()
+	{
+		Transform reward = LessonData._instance.mag_RewardBuildPanel.transform.Cast<Transform>().First(t => t.renderer != null);
+		return reward.renderer.material.mainTexture;
+	}
+	
+	[Fact]
+	public void SecondBoardBuildsItsRewardFromTheFirstStageAgain()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10", "click MagnetGame", "click PlayBoard", "wait 3");
+		Place(Answers()[0]);
+		TestHost.Run("click Lever");
+		Texture firstStage = RewardTexture();
+		TestHost.Run("wait 3", "click MagnetQuit", "wait 4");
+		
+		// The lost game's OpenBoost leads to the magnet panel and a new board.
+		TestHost.Run("click OpenBoost", "wait 1", "click PlayBoard", "wait 3");
+		Place(Answers()[0]);
+		TestHost.Run("click Lever");
+		Assert.Equal(firstStage, RewardTexture());
+	}
+	
+	[Fact]
+	public void PickingUpAMagnetStopsThePulseOfTheOneJustDropped()
+	{
+		TestHost.Start();
+		TestHost.Run("tick 10", "click MagnetGame", "click PlayBoard", "wait 3");
+		GameObject first = Magnets()[0];
+		Vector3 scale = first.transform.localScale;
+		Place(new string[]{first.name, Magnets()[1].name});
+		Assert.Equal(scale, first.transform.localScale);
+	}
+	
+	[Fact]
 	public void MagnetPanelsSkipStartsTheRun()
 	{
 		TestHost.Start();
