@@ -1095,8 +1095,8 @@ public class EduCTRL : MonoBehaviour
 		
 		// The first pass runs before this score is logged, to record whether mastery was already
 		// reached.
-		bool tmpBool = getLessonDict(curLessonRec)["GAME"] != "runner";
-		bool pointlessVar = calculateProgress(tmpBool);
+		bool magnetGame = getLessonDict(curLessonRec)["GAME"] != "runner";
+		bool masteredBefore = calculateProgress(magnetGame);
 		
 		// calculateProgress reassigns the current lesson and level, so they are restored so the
 		// log row and reward use the lesson just played.
@@ -1113,7 +1113,7 @@ public class EduCTRL : MonoBehaviour
 		
 		// Mastery is announced only when the new score moves this lesson and level from below to
 		// at mastery.
-		if(calculateProgress(tmpBool) && !pointlessVar)
+		if(calculateProgress(magnetGame) && !masteredBefore)
 		{
 			AlreadyAddedMastery = true;
 			
