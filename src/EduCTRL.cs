@@ -1438,7 +1438,7 @@ public class EduCTRL : MonoBehaviour
 			{
 				// A level counts as mastered when its stored average reaches 80% of the lesson's
 				// MASTERY value. Mastery 5 needs a level value of at least 4.
-				if(int.Parse(P.Value["LEVEL"+i]) >= 0.8f*(float)int.Parse(P.Value["MASTERY"]))
+				if(int.Parse(P.Value["LEVEL"+i]) >= 0.8f*int.Parse(P.Value["MASTERY"]))
 				{
 					totalMastery++;
 					
