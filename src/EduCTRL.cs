@@ -1229,14 +1229,14 @@ public class EduCTRL : MonoBehaviour
 		//Find all the Images, they were ordered from left to right so we resort them back into order.
 		AllAnswerSprites = AnswerIconPanel.GetComponentsInChildren<UISprite>();
 		UISprite[] newIcons = new UISprite[AllAnswerSprites.Length];
-		int count0 = 0, count1 = 0;
+		int count0 = 0, slot = 0;
 		for(count0 = 0; count0 < AllAnswerSprites.Length; count0++)
 		{
 			string objName = AllAnswerSprites[count0].gameObject.name;
 			// Sprite names must end with "_" plus their index, which becomes their slot. A gap in
 			// the numbering leaves a null slot.
-			count1 = Int32.Parse( objName.Substring( objName.IndexOf("_") + 1 ) );
-			newIcons[count1] = AllAnswerSprites[count0];
+			slot = Int32.Parse( objName.Substring( objName.IndexOf("_") + 1 ) );
+			newIcons[slot] = AllAnswerSprites[count0];
 		}
 		AllAnswerSprites = newIcons;
 		
