@@ -1483,16 +1483,16 @@ public class EduCTRL : MonoBehaviour
 			// same mastery is not counted twice.
 			if(!EduCTRL.AlreadyAddedMastery || (T.Value["TYPE"]!="MASTERY"))
 			{
-				int tmpInt = 0;
-				if(!int.TryParse(T.Value["PROGRESS"], out tmpInt))
+				int runProgress = 0;
+				if(!int.TryParse(T.Value["PROGRESS"], out runProgress))
 				{
-					tmpInt = 0;
+					runProgress = 0;
 				}
 				
-				int tmpInt2 = 0;
-				if(!int.TryParse(Missions[T.Key]["PROGRESS"], out tmpInt2))
+				int storedProgress = 0;
+				if(!int.TryParse(Missions[T.Key]["PROGRESS"], out storedProgress))
 				{
-					tmpInt2 = 0;
+					storedProgress = 0;
 				}
 				// LIFETIME rows, and MISSION rows of the current level, accumulate: this run's
 				// progress is added to the stored value. Any other row keeps the best single run,
@@ -1500,20 +1500,20 @@ public class EduCTRL : MonoBehaviour
 				if(	(T.Value["SUBTYPE"] == "LIFETIME")|| 
 					( (T.Value["SUBTYPE"] == "MISSION") && (""+curMission == T.Value["LEVEL"]) )  )
 				{
-					tmpInt+=tmpInt2;
-					if(tmpInt > tmpInt2)
+					runProgress+=storedProgress;
+					if(runProgress > storedProgress)
 					{
-						Missions[T.Key]["PROGRESS"] = ""+tmpInt;
+						Missions[T.Key]["PROGRESS"] = ""+runProgress;
 					}
 				}
 				else 
 				{
-					if(tmpInt > tmpInt2)
+					if(runProgress > storedProgress)
 					{
 						
 						if(""+curMission == T.Value["LEVEL"])
 						{
-							Missions[T.Key]["PROGRESS"] = ""+tmpInt;
+							Missions[T.Key]["PROGRESS"] = ""+runProgress;
 						}
 					}
 				}
