@@ -1625,12 +1625,12 @@ public class EduCTRL : MonoBehaviour
 				
 				// The large start value is overwritten by TryParse even on failure, which leaves 0
 				// there.
-				int Mission = 100000000;
-				if(!int.TryParse(Found["QTY"], out Mission))
+				int qty = 100000000;
+				if(!int.TryParse(Found["QTY"], out qty))
 				{
 				}
 				
-				if(progress < Mission)
+				if(progress < qty)
 				{
 					isMissing = true;
 				}
