@@ -436,8 +436,8 @@ public class GUIManager : MonoBehaviour
 				if(cost == -1)
 					cost = dataManager.getHairCost(CustomPartIndex[1]);
 				else {
-					int tmpcost2 = dataManager.getHairCost(CustomPartIndex[1]);
-					if(tmpcost2 != -1) cost += tmpcost2;
+					int hairCost = dataManager.getHairCost(CustomPartIndex[1]);
+					if(hairCost != -1) cost += hairCost;
 				}
 				
 				break;
