@@ -58,17 +58,17 @@ public class DataParser {
 		{
 			
 			//Split current row on delimiter
-			string[] Rows2 = Rows[rowNum].Split(delimiter[0]);
+			string[] Cells = Rows[rowNum].Split(delimiter[0]);
 			
 			//do not add unless row has data - used for final blank readin on pref strings!
-			if(Rows2.Length>1 && Rows2[0] != string.Empty){
+			if(Cells.Length>1 && Cells[0] != string.Empty){
 				dataDict = new Dictionary<string, string>();
 				
 				//run through data keys and read dictionary values in
 				for(int colNum = 0; colNum < keys.Count; colNum++)
 				{	
 					// A duplicate header name throws here.
-					dataDict.Add(keys[colNum], stripQuotes(Rows2[colNum]));
+					dataDict.Add(keys[colNum], stripQuotes(Cells[colNum]));
 				}
 				Dict.Add(""+rowKey, dataDict);
 				rowKey++;
