@@ -141,7 +141,6 @@ public class DataParser {
 			return string.Empty;
 		}
 		
-		string fileCon = File.ReadAllText(filePath);
-		return fileCon;
+		return File.ReadAllText(filePath);
 	}
 }

@@ -294,8 +294,7 @@ public class DataTest : MonoBehaviour {
         int x1 = 0;
 
         foreach (string s in content) {
-            List<string> tb = parseField(s);
-            returnParse.AddRange(tb);
+            returnParse.AddRange(parseField(s));
         }
 
         return returnParse;
