@@ -2247,7 +2247,7 @@ public class LessonData : MonoBehaviour {
                 while (Time.time < startTime + 0.5f) {
                     // sin(4πt) rises from 0 to 1 and back within the first 0.25 seconds. Lerp
                     // clamps the negative second half to startScale, so the magnet pulses once.
-                    float prog = Mathf.Sin(3.1415927f * (Time.time - startTime) * 4.0f);
+                    float prog = Mathf.Sin(Mathf.PI * (Time.time - startTime) * 4.0f);
                     who.localScale = Vector3.Lerp(startScale, zoomed, prog);
                     yield return new WaitForSeconds(0.01f);
                     if (who == null) {
