@@ -2268,8 +2268,8 @@ public class MathGameContent
 		str += "\t" + "question:" + list2String(Q.data["question"]);
 		str += "\n" + "answer  :" + list2String(Q.data["answer"]);
 		// Reads the distractor keys 1..def[0]. Each one must exist, or the indexer throws.
-		int udef = int.Parse(Q.data["def"][0]);
-		for (int i = 1 ; i < udef + 1 ; i++)
+		int distCount = int.Parse(Q.data["def"][0]);
+		for (int i = 1 ; i < distCount + 1 ; i++)
 		{
 			str += "\t\t" + "dist " + i + " :" + list2String(Q.data["distractor"+i]);
 		}
