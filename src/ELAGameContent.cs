@@ -87,11 +87,10 @@ public class ELAGameContent
         {
             ReadingContent = DataParser.ReadRes("ContentR");
         }
-        string ASSET = "AssetTableR";
 
         if (AssetDict == null)
         {
-            AssetDict = DataParser.ReadRes(ASSET);
+            AssetDict = DataParser.ReadRes("AssetTableR");
         }
         AudioManager.clearTempSounds();
         LessonData.clearAssetStr();
