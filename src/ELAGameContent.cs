@@ -48,9 +48,9 @@ public class ELAGameContent
         for (int i = 0; i < 20; i++)
         {
             int rand = UnityEngine.Random.Range(0, inlist.Count);
-            string boxt = inlist[rand];
+            string item = inlist[rand];
             inlist.RemoveAt(rand);
-            inlist.Add(boxt);
+            inlist.Add(item);
 
         }
         return inlist;
@@ -1656,12 +1656,12 @@ public class ELAGameContent
     }
     public static List<string> repeatString(string source, int iteration)
     {
-        List<string> fab = new List<string>();
+        List<string> repeated = new List<string>();
         for (int i = 0; i < iteration; i++)
         {
-            fab.Add(source);
+            repeated.Add(source);
         }
-        return fab;
+        return repeated;
     }
     public static string padZero(int val)
     {
