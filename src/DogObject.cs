@@ -192,9 +192,9 @@ public class DogObject : MonoBehaviour {
 
                     // The delay passed on covers the dog's animation plus 0.4 seconds; a false
                     // result resumes the game.
-                    bool tbl = EduCTRL.instance.incQuestionPTR(.4f + endAnimTime - startAnimTime);
+                    bool roundEnded = EduCTRL.instance.incQuestionPTR(.4f + endAnimTime - startAnimTime);
 
-                    if (!tbl) {
+                    if (!roundEnded) {
                         //toggle game manager between in use and not in use
                         EduCTRL.instance.doPauseGame(false, false);
                     }
@@ -264,18 +264,18 @@ public class DogObject : MonoBehaviour {
             //try to line up with other dogs!!
             if(PlayerController.instance.enabled == true) {
                 float localzdiff = thisTransform.position.z - PlayerController.instance.transform.position.z;
-                float xxx = forwardSpeed;
+                float zStep = forwardSpeed;
                 if(myAnimator[runAnim].speed < 5) {
                     // A dog more than 17 units ahead waits frozen, with a still walk animation,
                     // until the player nears.
                     if(localzdiff > 17) {
-                        xxx = 0;
+                        zStep = 0;
                     } else {
                         myAnimator[runAnim].speed = 1;
                     }
                 }
 			    thisTransform.localPosition = new Vector3(startLocalPosition.x, startLocalPosition.y,
-													  startLocalPosition.z - xxx);
+													  startLocalPosition.z - zStep);
 			    startLocalPosition = thisTransform.localPosition;
 
 
