@@ -554,16 +554,16 @@ public class GUIClickEventReceiver : MonoBehaviour
 
 	private bool CheckShowAppRater()
 	{
-		bool name = false;
+		bool showRater = false;
 		// Shows the rater at most once per mission. The mission number is stored under
 		// AppRaterLVL, so later taps in the same mission return false.
 		Dictionary<string, string> res = EduCTRL.MissionValue(EduCTRL.curMission, 2);
 		if ((res["UNLOCKS"] == "APPRATER" && PlayerPrefs.GetInt(this.GameMode + "AppRaterLVL", -1) != EduCTRL.curMission))
 		{
 			PlayerPrefs.SetInt(this.GameMode + "AppRaterLVL", EduCTRL.curMission);
-			name = true;
+			showRater = true;
 		}
-		return name;
+		return showRater;
 	}
 
 	/// <summary>
