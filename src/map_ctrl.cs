@@ -159,13 +159,13 @@ public class Map_CTRL : MonoBehaviour
 		UISprite[] tmpSpriteSet = new UISprite[AllMapSprites.Length];
 		int i = 0;
 
-		int UICount = 0;
+		int spriteIndex = 0;
 		
 		for(i=0; i<AllMapSprites.Length; i++)
 		{
 			string UIname = AllMapSprites[i].gameObject.name;
-			UICount = int.Parse(UIname.Substring(UIname.IndexOf("_")+1));
-			tmpSpriteSet[UICount] = AllMapSprites[i];
+			spriteIndex = int.Parse(UIname.Substring(UIname.IndexOf("_")+1));
+			tmpSpriteSet[spriteIndex] = AllMapSprites[i];
 		}
 
 		AllMapSprites = tmpSpriteSet;
