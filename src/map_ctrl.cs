@@ -245,7 +245,7 @@ public class Map_CTRL : MonoBehaviour
 				}else{
 					// Collider size follows the sprite size just set by ScaleItems, so the tap
 					// area matches the drawn icon.
-					AllMapSprites[i].GetComponent<BoxCollider>().size = new Vector3((float) AllMapSprites[i].width, (float) AllMapSprites[i].height, 0);
+					AllMapSprites[i].GetComponent<BoxCollider>().size = new Vector3(AllMapSprites[i].width, AllMapSprites[i].height, 0);
 
 					if(mastery == 4)
 					{
