@@ -29,7 +29,7 @@ public class CoinCTRL : MonoBehaviour {
 						GameObject myCoin2;
 						int p = DataManager.instance.getSelectedPowerBP();
 						if(myCoins.Length>1){
-							if(p == 3 || p == 4){
+							if(p == (int)PowerUpTypes.Rocket || p == (int)PowerUpTypes.All){
 								SecondaryShown = Random.Range(0, myCoins.Length);
 								// Needs at least two coins, which the Length check above
 								// guarantees; otherwise this loop would never end.
@@ -81,7 +81,7 @@ public class CoinCTRL : MonoBehaviour {
 		
 		//This is for the When Secondary Coins 
 		int p = DataManager.instance.getSelectedPowerBP();
-		if(p == 3 || p == 4){
+		if(p == (int)PowerUpTypes.Rocket || p == (int)PowerUpTypes.All){
 			if(SecondaryShown > -1){
 				myCoin = myCoins[SecondaryShown];
 				Destroy(myCoin);
