@@ -36,7 +36,7 @@ public class Boost_Offer_CTRL : MonoBehaviour {
 	void Update(){}
 	
 	public void doUIupdate(){
-		int h = DataManager.instance.getSelectedPowerBP();
+		int selectedBoost = DataManager.instance.getSelectedPowerBP();
 		int cost = 0;
 		
 		int totalCoins = DataManager.instance.getTotalCoins();
@@ -59,7 +59,7 @@ public class Boost_Offer_CTRL : MonoBehaviour {
 				theCost = BoostBTTNs[i].FindChild("altTXT").GetComponent<UILabel>();
 				BttnSpt.spriteName = "BlankButton";
 
-				if(i == h){
+				if(i == selectedBoost){
 					theCost.text = "";
 					BttnSpt.gameObject.SetActive(false);
 				}
@@ -93,7 +93,7 @@ public class Boost_Offer_CTRL : MonoBehaviour {
 	}
 	
 	public void BttnPressed(Transform BttnParent){
-		int h = DataManager.instance.getSelectedPowerBP();
+		int selectedBoost = DataManager.instance.getSelectedPowerBP();
 		
 		int cost;
 		bool update = false;
@@ -102,7 +102,7 @@ public class Boost_Offer_CTRL : MonoBehaviour {
 			if(BoostBTTNs[i] == BttnParent){
 				cost = DataManager.instance.getPowerUpCost((PowerUpTypes)i);
 				if(cost == -1){
-					if(h != i){
+					if(selectedBoost != i){
 						GameManager.instance.selectPowerBP((PowerUpTypes)i);
 						update = true;
 					}
