@@ -28,9 +28,9 @@ public class Alpha_IN : MonoBehaviour {
 		if(startAlphaTime > 0){
 			int i = 0;
 			float newAlpha = 0;			
-			float startTime = 0.5f;
+			float fadeDuration = 0.5f;
 			// Example: 0.25 s into a fade-out gives Progress 0.5 and alpha 0.5.
-			float Progress = (Time.time - startAlphaTime) / startTime;
+			float Progress = (Time.time - startAlphaTime) / fadeDuration;
 	
 	        if (Progress >= 1) {
 	            //Fade is completed           
